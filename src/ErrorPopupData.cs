@@ -1,0 +1,8 @@
+public class ErrorPopupData
+{
+    public ErrorCode code;
+    public ErrorPopupData(ErrorCode code)
+    {
+        this.code = code;
+    }
+}

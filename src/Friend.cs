@@ -1,0 +1,7 @@
+[System.Serializable]
+public class Friend {
+    public string name;
+    public string gsId;
+    public string fbID;
+    public long runsSinceLastClaim;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class GameConfig {
+    public List<string> supportedVersions = new List<string>();
+}

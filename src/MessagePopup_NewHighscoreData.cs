@@ -1,0 +1,10 @@
+public class MessagePopup_NewHighscoreData
+{
+    public int rank, rankProgress;
+
+    public MessagePopup_NewHighscoreData(int rank, int rankProgress)
+    {
+        this.rank = rank;
+        this.rankProgress = rankProgress;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MoreGames_Popup_Data
+{
+    public MoreGames_Popup_Data()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MysteryBoxFx:MonoBehaviour
+{
+    public void PlaySound_A()
+    {
+        SoundManager.Instance.PlaySingleSfx(PribeNex.Sfx_Single.mb_A);
+    }
+
+    public void PlaySound_B()
+    {
+        SoundManager.Instance.PlaySingleSfx(PribeNex.Sfx_Single.mb_B);
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Reverses a sequence: a Stack built from it enumerates the last item first.
+ */
+using System.Collections.Generic;
+
+namespace PribeNex
+{
+    public static class Helpers
+    {
+        public static IEnumerable<T> Reverse<T>(IEnumerable<T> input)
+        {
+            return new Stack<T>(input);
+        }
+    }
+}

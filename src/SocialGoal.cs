@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+[Serializable] 
+public class SocialGoal
+{ 
+   public string avatarID;
+   public long score;
+   public SocialGoal(string avatarID, long score){
+      this.avatarID = avatarID;
+      this.score = score;
+   }
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using UnityEngine;
+using PribeNex;
+
+public sealed class StateKilled : PlayerFsmState 
+{
+    private PlayerController _playerController;
+
+    private void Awake()
+    {
+        _playerController = GetComponent<PlayerController>();
+    }
+
+    IEnumerator GameOverDelayed()
+    {
+        yield return new WaitForSecondsRealtime(1.2f);
+        _playerController.OnKilledAnimationDone();
+    }
+
+    public override void OnEnterState(string fromState)
+    {
+        StopCoroutine(nameof(GameOverDelayed));
+        StartCoroutine(nameof(GameOverDelayed));
+    }
+
+    public override void OnExitState(string toState)
+    {
+    }
+
+    public override void OnUpdateState()
+    {
+    }
+
+    public override void OnFixedUpdateState()
+    {
+    }
+
+    public override void OnPauseState()
+    {
+    }
+
+    public override void OnResumeState()
+    {
+    }
+}

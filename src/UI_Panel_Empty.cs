@@ -1,0 +1,25 @@
+using UnityEngine;
+using MUI;
+
+/// <summary>
+/// UI panel empty.
+/// </summary>
+public class UI_Panel_Empty : MView<UIGamePlayPanel>
+{
+    
+    public override UIGamePlayPanel Type
+    {
+        get
+        {
+            return UIGamePlayPanel.Empty;
+        }
+    }
+
+   
+    public override void Show()
+    {
+        MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, false);
+        base.Show();
+    }
+
+}

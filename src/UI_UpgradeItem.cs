@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_UpgradeItem: MonoBehaviour
+{
+    public List<Image> upgradeLevelsImages = new List<Image>();
+    public GameObject fulluUpgradedObj;
+    public List<string> upgradeShortCodes;
+    List<ShopInventoryItem> _upgradesData;
+    public Color upgradedColor;
+
+    public Text nameLabel;
+    public Text priceLabel;
+    public Image iconRenderer;
+    public Text ItemInfo;
+
+    public int currentUpgradeLevel;
+    public int nextUpgradeLevel;
+
+    public GameObject buyEnablGameObject;
+
+    public void OnEnable()
+    {
+        _upgradesData = new List<ShopInventoryItem>();
+        
+        foreach (var shortCode in upgradeShortCodes)
+        { 
+            var data = GameData.Instance.shopInventoy.GetItemDetails(shortCode);
+            if (data == null)
+            {
+                this.gameObject.SetActive(false);
+                return;
+            }
+            _upgradesData.Add(data);
+        }
+       
+        GlobalMessenger.OnPlayerInventoryChanged += OnPlayerInventoryChanged;
+        Refresh();
+    }
+
+
+    void OnPlayerInventoryChanged() {
+        Refresh();
+    }
+
+    void Refresh() {
+        currentUpgradeLevel = 0;
+        nextUpgradeLevel = 0;
+        for (int i = 0; i < _upgradesData.Count; i++)
+        {     
+            if(GameData.Instance.playerInventory.GetItemAmount(_upgradesData[i].shortCode)!=0)
+            {
+                currentUpgradeLevel = i;
+                upgradeLevelsImages[i].color = upgradedColor; 
+                if (currentUpgradeLevel < _upgradesData.Count - 1)
+                {
+                    nextUpgradeLevel++;
+                }
+                else
+                {
+                    nextUpgradeLevel = -1;
+                }
+               
+            }
+        }
+
+        if (nextUpgradeLevel != -1)
+        {
+            priceLabel.text = _upgradesData[nextUpgradeLevel].coinsPrice.ToString();
+            buyEnablGameObject.SetActive(true);
+        }
+        else
+        {
+            buyEnablGameObject.SetActive(false);
+            fulluUpgradedObj.SetActive(true);
+        }
+        
+    }
+
+    void OnDestroy() {
+        GlobalMessenger.OnPlayerInventoryChanged -= OnPlayerInventoryChanged;
+    }
+
+    public void OnButtonUpgrade()
+    {
+         
+        if (nextUpgradeLevel != -1)
+        {
+            var item = _upgradesData[nextUpgradeLevel];
+
+            // Check if player has enough coins.
+            if (GameData.Instance.currencies.Coins >= item.coinsPrice && GameData.Instance.currencies.Tokens >= item.tokensPrice)
+            {
+                System.Action HideWaitingPopup = PopupManager.Instance.CreateWaitingPopup("Loading...", false);
+
+                int currencyId = (item.coinsPrice > 0) ? 2 : 1;
+
+                GsController.PurchaseVirtualGoods(item.shortCode, 1, currencyId, HideWaitingPopup);
+            }
+            else
+            {
+                PopupManager.Instance.CreateTooltip(Language.Get("__NO_MONEY_COINS"));
+            }
+        }
+
+    }
+
+}
