@@ -37,6 +37,11 @@ public abstract class BasePopup : MonoBehaviour
         _animator.Play("Hide");
     }
 
+    public void HidePopup()
+    {
+        HidePopup(null);
+    }
+
     public virtual void OnShowed()
     {
         isShowed = true;

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using UnityEngine;
 
 public class EnviroTriger : MonoBehaviour
@@ -17,7 +16,7 @@ public class EnviroTriger : MonoBehaviour
 
     private void OnQualityChanged()
     {
-        if (MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfileType.HQ)
+        if (MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfile.High)
         {
             foreach (var obj in qualityProfiledObjecrs)
             {

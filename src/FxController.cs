@@ -150,7 +150,7 @@ public class FxController : MonoBehaviour, IProgressionObject
 	}
 
 	public void CreateOnDestroyFx(Vector3 position){
-		MSingleton<Puller>.Instance.GetObject(FxType.onDestroyFx, position, Quaternion.identity);
+		MSingleton<Puller>.Instance.GetObject(FxType.OnDestroy, position, Quaternion.identity);
 	}
 
 	public void CreateCoinFx(Vector3 position){

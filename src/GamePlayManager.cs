@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using PribeNex;
 using UnityEngine;
 using UnityEngine.SceneManagement;

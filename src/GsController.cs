@@ -183,7 +183,7 @@ public class GsController : MSingleton<GsController>
 				instance.currencies.SetBaseCurrencies(baseCurrency, baseCurrency2);
 				if (response.Currencies != null)
 				{
-					string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES;
+					string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES.ToArray();
 					foreach (string text in aDDITIONAL_CURRENCIES)
 					{
 						if (response.Currencies.ContainsKey(text))
@@ -245,7 +245,7 @@ public class GsController : MSingleton<GsController>
 					shopInventoryItem.tokensPrice = Convert.ToInt32(virtualGood.Currency1Cost);
 					if (virtualGood.CurrencyCosts != null)
 					{
-						string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES;
+						string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES.ToArray();
 						foreach (string text in aDDITIONAL_CURRENCIES)
 						{
 							if (virtualGood.CurrencyCosts.ContainsKey(text))

@@ -83,11 +83,11 @@ public class MysteryBoxPopup : BasePopup
             Debug.LogError("TO DO - consume(0) - in case of not watching ad?");
 
             adMediation.ShowRewardBasedVideo(
-                onVdoClosed: () =>
+                onClosed: () =>
                 {
                     HidePopup(_onDone);
                 },
-                onRewardedVdoDone: () =>
+                onVideoCompleted: () =>
                 {
                     PopupManager.Instance.CreateTooltip(Language.Get("__REWARD_DOUBLED"));
                     ConsumeReward(doubled: 1);

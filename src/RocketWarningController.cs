@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using PribeNex;
 using UnityEngine;
 
 public class RocketWarningController : MonoBehaviour

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using PribeNex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -37,7 +37,7 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
     {
         get
         {
-            return UIGamePlayPanel.PauseGame;
+            return UIGamePlayPanel.Pause;
         }
     }
 

@@ -44,7 +44,7 @@ public class UI_Panel_Result : MUI.MView<UIGamePlayPanel>
 		bonusCoins.text = "0";
 		bonusCoins.gameObject.SetActive(false);
 		MSingleton<UiTopBar>.Instance.SetVisible(
-			showBottomBar:true,showCoins:true, showTokens:false, showHearts:false,showHeart:false);
+			coin:true,token:true, shield:false, multiplier:false,doubleCoins:false);
 		base.Show();
 		InitResultScreen();
 	}

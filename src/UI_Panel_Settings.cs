@@ -36,7 +36,7 @@ public class UI_Panel_Settings : MUI.MView<UIGamePlayPanel>
 	{
 		MSingleton<UiTopBar>.Instance.SetUiBackground(true);
 		MSingleton<UiTopBar>.Instance.SetVisible(
-			showBottomBar:true,showCoins:true, showTokens:false, showHearts:false,showHeart:false);
+			coin:true,token:true, shield:false, multiplier:false,doubleCoins:false);
 		base.Show();
 		string signedIn = (MSingleton<GameData>.Instance.isSocial) ? "1" : "0";
 		uidLabel.text = signedIn + GameData.gsUserID;

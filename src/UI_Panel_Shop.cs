@@ -41,7 +41,7 @@ public class UI_Panel_Shop : MUI.MView<UIGamePlayPanel>
 		GlobalMessenger.OnPlayerInventoryChanged += OnInventoryChanged; 
 		MSingleton<MissionManager>.Instance.onMissionSetUpdated += RebuildSkipMissionItems;
 		MSingleton<UiTopBar>.Instance.SetVisible(
-			showBottomBar:true,showCoins:true, showTokens:false, showHearts:false,showHeart:false);
+			coin:true,token:true, shield:false, multiplier:false,doubleCoins:false);
 		base.Show();
 		RebuildFreeCategory();
 		RebuildSkipMissionItems();

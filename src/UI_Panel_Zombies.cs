@@ -53,7 +53,7 @@ public class UI_Panel_Zombies : MUI.MView<UIGamePlayPanel>
         createNewSkins = false;
         skinSelectionObject.SetActive(true);
         MSingleton<UiTopBar>.Instance.SetVisible(
-            showBottomBar:true,showCoins:true, showTokens:false, showHearts:false,showHeart:false);
+            coin:true,token:true, shield:false, multiplier:false,doubleCoins:false);
         base.Show();
         
         _implementedSkins = MSingleton<SkinManager>.Instance.implementedSkins;

@@ -1,4 +1,5 @@
 using System;
+using PribeNex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+using PribeNex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@
  * Start builds the video list once, so GetNextVideoAd relies on Start having run. One hard-coded
  * bundle ID is left out of both.
  */
-using GameSparks.RT;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,17 @@
+// The track: the Resources folders of blocks that InteractiveManager loads and the placeholder
+// prefabs it fills them with.
+using UnityEngine;
+
+namespace Player
+{
+    public static class Track
+    {
+        public static void RegisterResources()
+        {
+        }
+
+        public static void Wire(InteractiveManager interactive)
+        {
+        }
+    }
+}

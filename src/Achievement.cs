@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// One achievement: its type and the goal of each of its three levels.
+/// </summary>
+[Serializable]
+public class Achievement
+{
+    public AchievementType id;
+    public int[] goals = new int[3];
+}
