@@ -1,7 +1,6 @@
 // Build scene 2 (the game: the player, the managers of a run, the UI panels) and the theme scene
 // that GameData.SCENE_TO_LOAD names.
 using System;
-using System.Linq;
 using MUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,7 +14,7 @@ namespace Player
             GameObject camera = Player.Build.Node("Main Camera", null, typeof(Camera), typeof(CameraShake));
             camera.tag = "MainCamera";
             Player.Build.Node("GamePlayManager", null, typeof(GamePlayManager), typeof(Fasade));
-            GameObject player = PlayerObject();
+            GameObject player = PlayerRig.Build();
             GameObject track = Player.Build.Node("Track", null);
             InteractiveManager interactive = Player.Build.Add<InteractiveManager>("InteractiveManager", null);
             interactive.player = player.transform;
@@ -31,6 +30,10 @@ namespace Player
             {
                 powerups.availablePowerups.Add((BasePowerup)Player.Build.Node(type.Name, session.transform).AddComponent(type));
             }
+            // Lists indexed by character slot; skins replace their entries when created.
+            session.GetComponentInChildren<PowerupJet>().jets.AddRange(new GameObject[2]);
+            session.GetComponentInChildren<PowerupSpeedBoost>().playerReferences.AddRange(new SkinReferenceHolder[2]);
+            session.GetComponentInChildren<PowerupStartBoost>().playerReferences.AddRange(new SkinReferenceHolder[2]);
             Player.Build.Node("Managers", null, typeof(ShieldController), typeof(LevelUpManager), typeof(TutorialManager), typeof(SubwayController),
                 typeof(RocketWarningController), typeof(SwipeDetector), typeof(Cooldown), typeof(QualityManager), typeof(ChangeLogController),
                 typeof(PribeNex.CrossPromotionManager), typeof(MinimalizeTrigger), typeof(Lean.Touch.LeanTouch));
@@ -38,22 +41,6 @@ namespace Player
             Data.WireSkins(skins, player.transform);
             Player.Build.Node("AvatarPreview", null, typeof(AvatarPreviewController));
             Ui();
-        }
-
-        private static GameObject PlayerObject()
-        {
-            GameObject player = Player.Build.Node("Player", null, typeof(Rigidbody), typeof(PlayerController), typeof(PlayerAnimationController),
-                typeof(StateMenu), typeof(StateMovement), typeof(StateKilled), typeof(StatePaused));
-            player.tag = "PlayerContainer";
-            player.GetComponent<StateMenu>().stateID = "Menu";
-            player.GetComponent<StatePaused>().stateID = "Paused";
-            player.GetComponent<StateKilled>().stateID = "Killed";
-            StateMovement movement = player.GetComponent<StateMovement>();
-            movement.stateID = "Movement";
-            movement.playerSpeedRange = new Vector2(12f, 30f);
-            movement.rotationAngles = Enumerable.Range(0, 16).Select(i => i * 22.5f - 157.5f).ToArray();
-            movement.playerRotator = Player.Build.Node("Rotator", player.transform).transform;
-            return player;
         }
 
         private static void Ui()
@@ -83,6 +70,8 @@ namespace Player
         public static void BuildTheme()
         {
             Player.Build.Node("EnviroManager", null, typeof(EnviroManager));
+            Player.Build.Node("MenuLight", null, typeof(LightBeamFx));
+            Player.Build.Node("MenuBuddy", null, typeof(Buddy16_AnimationEvents));
         }
     }
 }

@@ -1,7 +1,11 @@
 // The start: does the host's part of loading the game (build scenes, Resources, prefabs and data
 // assets, see Scenes.cs), loads scene 0 and runs the frame loop, taking typed commands from
-// standard input in place of the touch screen and the scene's buttons.
+// standard input in place of the touch screen and the scene's buttons. Options for the server
+// stand-in: --offline (unreachable), --supported-versions A,B (the game config's app versions).
 using System;
+using GameSparks.Core;
+using GameSparks.StandIn;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,6 +16,17 @@ namespace Player
         public static int Main(string[] args)
         {
             Scenes.Register();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--offline")
+                {
+                    GS.StandInOffline = true;
+                }
+                else if (args[i] == "--supported-versions" && i + 1 < args.Length)
+                {
+                    GsServer.State.gameConfig["supportedVersions"] = new JArray(args[++i].Split(','));
+                }
+            }
             SceneManager.LoadScene(0);
             Engine.Run(Engine.FrameTime);
             string line;

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         internal GameObject gameObjectRaw;
         internal bool awoken;
+        internal bool referencesFilled;
         internal bool started;
         internal bool enabledCalled;
 

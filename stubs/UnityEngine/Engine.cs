@@ -193,6 +193,10 @@ namespace UnityEngine
                 return;
             }
             root.pending = false;
+            if (root.live)
+            {
+                Serializer.FillReferences(root);
+            }
             if (root.live && root.activeInHierarchy)
             {
                 Activated(root);
@@ -287,6 +291,10 @@ namespace UnityEngine
                 foreach (GameObject go in built)
                 {
                     go.pending = false;
+                }
+                foreach (GameObject go in built)
+                {
+                    Serializer.FillReferences(go);
                 }
                 foreach (GameObject go in built)
                 {

@@ -100,6 +100,10 @@ namespace UnityEngine
             c.gameObjectRaw = this;
             components.Add(c);
             Serializer.FillValues(c);
+            if (live)
+            {
+                Serializer.FillReferences(c);
+            }
             if (live && activeInHierarchy)
             {
                 Engine.AwakeComponent(c);

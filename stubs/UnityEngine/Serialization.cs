@@ -116,11 +116,24 @@ namespace UnityEngine
         // What a wired scene holds in the object slots that nobody set: see the file's comment.
         internal static void FillReferences(Component c)
         {
-            if (IsEngineType(c.GetType()))
+            if (c.referencesFilled || IsEngineType(c.GetType()))
             {
                 return;
             }
+            c.referencesFilled = true;
             FillReferences(c, c, "", 0);
+        }
+
+        // Unity loads every serialized reference of a scene or a copy before any Awake runs.
+        internal static void FillReferences(GameObject root)
+        {
+            foreach (GameObject go in Engine.Subtree(root, false).ToList())
+            {
+                foreach (Component c in go.components.ToList())
+                {
+                    FillReferences(c);
+                }
+            }
         }
 
         private static void FillReferences(Component owner, object target, string path, int depth)
