@@ -2,8 +2,6 @@
 // scene load), 1 login, 2 the game, and the theme scene that ThemeScene names; plus the Resources
 // folders. Slots that the scripts read but these scenes leave unset hold what the engine
 // stand-in gives an unwired slot (the scene's component of that type, else a blank object).
-using System;
-using PribeNex;
 using UnityEngine;
 
 namespace Player
@@ -15,7 +13,7 @@ namespace Player
             Engine.RegisterScene(0, "Preload", Preload);
             Engine.RegisterScene(1, "Login", Login);
             Engine.RegisterScene(2, "Game", GameScene.Build);
-            Engine.RegisterScene((int)ThemeScene.Night, ThemeScene.Night.ToString(), GameScene.BuildTheme);
+            Engine.RegisterScene((int)ThemeScene.Night, ThemeScene.Night.ToString(), Environment.Build);
             foreach (string font in new[] { "DefaultFont", "thFont", "ruFont" })
             {
                 Resources.Register(font, new Font { name = font });
@@ -31,11 +29,12 @@ namespace Player
             // error popup destroy it before loading scene 0 again.
             GameObject managers = Build.Node("Managers", null, typeof(GameData), typeof(GsController), typeof(RemoteData));
             Transform root = managers.transform;
-            Sounds(Build.Add<SoundManager>("SoundManager", root));
+            SystemUi.WireSound(Build.Add<SoundManager>("SoundManager", root));
             Popups.Wire(Build.Add<PopupManager>("PopupManager", root));
             Build.Node("ProgressManagers", root, typeof(AchievementManager), typeof(MissionManager), typeof(DailyChallengeManager),
                 typeof(DailyBonusCounter), typeof(WeeklyChallengeManager), typeof(TournamentController));
             Data.Wire(managers);
+            ProgressUi.WireData(managers);
             Build.Node("FBProxy", root, typeof(FBProxy));
             Build.Node("AdMediation", root, typeof(PribeNex.AdMediation));
             Build.Node("IapManager", root, typeof(IapManager));
@@ -58,48 +57,6 @@ namespace Player
                 Build.Clip("FadeInDelayed", 0.75f, "OnFadeIn"),
                 Build.Clip("FadeOutWhite", 0.5f, "OnFadeOut"));
             return fade;
-        }
-
-        // One sound component per sound type the scripts play.
-        private static void Sounds(SoundManager sound)
-        {
-            Transform root = sound.transform;
-            foreach (Sfx_Single type in Enum.GetValues(typeof(Sfx_Single)))
-            {
-                SfxSingle sfx = Build.Node(type.ToString(), root, typeof(AudioSource)).AddComponent<SfxSingle>();
-                sfx.sfxType = type;
-                sfx.minPith = 1f;
-                sfx.maxPith = 1f;
-                sound.sfxSinleSounds.Add(sfx);
-            }
-            foreach (Sfx_Random type in Enum.GetValues(typeof(Sfx_Random)))
-            {
-                SfxRandom sfx = Build.Add<SfxRandom>(type.ToString(), root);
-                sfx.sfxRandomType = type;
-                sfx.clips = new[] { new AudioClip { name = type.ToString() } };
-                sound.sfxRandomSounds.Add(sfx);
-            }
-            foreach (Sfx_Sequence type in Enum.GetValues(typeof(Sfx_Sequence)))
-            {
-                SfxSeqence sfx = Build.Add<SfxSeqence>(type.ToString(), root);
-                sfx.seqenceType = type;
-                sfx.seqenceClips = new[] { new AudioClip { name = type.ToString() } };
-                sound.sfxSeqences.Add(sfx);
-            }
-            foreach (Sfx_MainMusic type in Enum.GetValues(typeof(Sfx_MainMusic)))
-            {
-                SfxMainMusic sfx = Build.Add<SfxMainMusic>(type.ToString(), root);
-                sfx.type = type;
-                sound.mainMusicClips.Add(sfx);
-            }
-            foreach (Sfx_Ambient type in Enum.GetValues(typeof(Sfx_Ambient)))
-            {
-                SfxAmbient sfx = Build.Add<SfxAmbient>(type.ToString(), root);
-                sfx.type = type;
-                sound.sfxAmbients.Add(sfx);
-            }
-            sound.coinSequence = Build.Add<SfxCoinSequence>("CoinSequence", root);
-            sound.coinSequence.sources = Build.Many(3, i => Build.Add<AudioSource>("coin" + i, sound.coinSequence.transform));
         }
     }
 }

@@ -8,10 +8,12 @@ namespace Player
     {
         public static void RegisterResources()
         {
+            InRun.RegisterResources();
         }
 
         public static void Wire(InteractiveManager interactive)
         {
+            InRun.WireTrack(interactive);
         }
     }
 }

@@ -113,9 +113,14 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // Everything goes as at the application's end: OnDisable and OnDestroy run, so the
+            // scripts let go of their static events.
             foreach (GameObject go in _roots.ToList())
             {
-                MarkDestroyed(go);
+                if (!go.destroyed)
+                {
+                    Guard(() => DestroyNow(go));
+                }
             }
             _roots.Clear();
             _assets.Clear();
