@@ -15,6 +15,7 @@ namespace Player
         public static GameObject Fx;
         public static GameObject Managers;
         public static GameObject Canvas;
+        public static GameObject Session;
 
         public static void Build()
         {
@@ -35,7 +36,9 @@ namespace Player
             Player.Build.Node("Puller", fx.transform, typeof(Puller));
             ProgressionManager progression = Player.Build.Add<ProgressionManager>("ProgressionManager", null);
             progression.progressionObjects = new[] { player, interactive.gameObject, fx, progression.gameObject };
+            progression.coinLerpSpeedRange = new Vector2(10f, 20f);
             GameObject session = Player.Build.Node("Session", null, typeof(PowerupManager), typeof(PreLevelBoostManager), typeof(SesionStats), typeof(SocialGoalController));
+            Session = session;
             InRun.Wire(session);
             SkinManager skins = Player.Build.Add<SkinManager>("SkinManager", null);
             ShopUi.WireSkins(skins, player.transform);
@@ -68,8 +71,8 @@ namespace Player
             SystemUi.Wire(menu, settings);
             ui.ViewReferences = new MBaseView[] { menu, inGame, pause, result, settings, leaderboards, contest, awards, shop, zombies, Panel<UI_Panel_Empty>(panels) };
             Player.Build.Node("CollectedItemVfx", canvas.transform, typeof(UI_CollectedItemVfx));
-            Player.Build.Node("DailyWordNotification", canvas.transform, typeof(DailyWordMissionNitification));
-            Player.Build.Node("DebugOverlay", canvas.transform, typeof(UI_Hide));
+            ProgressUi.WireDailyWord(Player.Build.Add<DailyWordMissionNitification>("DailyWordNotification", canvas.transform));
+            Player.Build.Node("DebugOverlay", canvas.transform, typeof(UI_Hide)).GetComponent<UI_Hide>().canvas = canvas.GetComponent<Canvas>();
             Scenes.FadeScreen();
         }
 

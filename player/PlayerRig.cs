@@ -1,6 +1,17 @@
 // The player object of the game scene: the controller, its four states, the rotator that turns the
-// two characters around the tube, their triggers, the magnet, and the Activator and Deactivator
+// two characters around the tube, their triggers and magnets, and the Activator and Deactivator
 // colliders that wake and retire the track ahead and behind.
+//
+// Lane geometry (shared with Track.cs and InRun.cs): the player runs along +Z at x = 0; the track's
+// lanes are x = -5, -2.5, 0, 2.5, 5. The rotator sits 10 units behind the player and turns round Y
+// by rotationAngles[i] = (i - 7) * 15 degrees (index 7 straight ahead; swipe right = +1). The two
+// characters ride on it 10 units ahead of it, slot 0 (trigger "B", playerId 0) at x = +2.5 and
+// slot 1 (trigger "A", playerId 1) at x = -2.5, so each turn moves them about one lane:
+//   index 6: B -0.2, A -5.0   index 7: B 2.5, A -2.5   index 8: B 5.0, A 0.2
+// (each also moves under 1 unit along z). A character's trigger is 1 wide, 2 high, 1 deep at
+// y = 0; a pickup or obstacle meets it when its collider, centred on a lane at y = 0, spans the
+// character's x. Each character carries a magnet capsule (radius 1.3, 9 while the magnet powerup
+// holds, PowerupMagnet.magnetColliders) that pulls coins to that character.
 using System.Linq;
 using UnityEngine;
 
@@ -8,19 +19,21 @@ namespace Player
 {
     public static class PlayerRig
     {
+        public const float SlotX = 2.5f;
+
         public static GameObject Build()
         {
             GameObject player = Player.Build.Node("Player", null, typeof(Rigidbody), typeof(PlayerController), typeof(PlayerAnimationController),
                 typeof(StateMenu), typeof(StateMovement), typeof(StateKilled), typeof(StatePaused));
             player.tag = "PlayerContainer";
             player.GetComponent<Rigidbody>().isKinematic = true;
+            PlayerController controller = player.GetComponent<PlayerController>();
             player.GetComponent<StateMenu>().stateID = "Menu";
             player.GetComponent<StatePaused>().stateID = "Paused";
             player.GetComponent<StateKilled>().stateID = "Killed";
             StateMovement movement = player.GetComponent<StateMovement>();
             movement.stateID = "Movement";
             movement.playerSpeedRange = new Vector2(12f, 30f);
-            // Index 7 faces straight ahead; each step turns the pair a lane further round.
             movement.rotationAngles = Enumerable.Range(0, 15).Select(i => (i - 7) * 15f).ToArray();
             Transform rotator = Player.Build.Node("Rotator", player.transform).transform;
             rotator.localPosition = new Vector3(0f, 0f, -10f);
@@ -34,22 +47,25 @@ namespace Player
             for (int slot = 0; slot < 2; slot++)
             {
                 Transform parent = Player.Build.Node("Slot" + slot, rotator).transform;
-                parent.localPosition = new Vector3(0f, 0f, 10f);
+                parent.localPosition = new Vector3(slot == 0 ? SlotX : -SlotX, 0f, 10f);
                 animation.orginalPatrents[slot] = parent;
                 animation.animators.Add(Player.Build.Animator(Player.Build.Node("Character" + slot, parent), "Idle", "Run", "Jet", "Killed"));
                 animation.shadowAnimators.Add(Player.Build.Animator(Player.Build.Node("Shadow" + slot, parent), "Hided", "Idle", "Run"));
-                GameObject trigger = Player.Build.Node(slot == 0 ? "B" : "A", parent, typeof(BoxCollider), typeof(PlayerTrigger));
-                trigger.transform.localPosition = new Vector3(slot == 0 ? 3.7f : -3.7f, 0f, 0f);
-                trigger.GetComponent<BoxCollider>().isTrigger = true;
-                trigger.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
-                trigger.GetComponent<PlayerTrigger>().playerId = slot;
+                BoxCollider trigger = Player.Build.Add<BoxCollider>(slot == 0 ? "B" : "A", parent);
+                trigger.isTrigger = true;
+                trigger.size = new Vector3(1f, 2f, 1f);
+                PlayerTrigger playerTrigger = trigger.gameObject.AddComponent<PlayerTrigger>();
+                playerTrigger.playerController = controller;
+                playerTrigger.playerId = slot;
+                CapsuleCollider magnet = Player.Build.Add<CapsuleCollider>("Magnet" + slot, parent);
+                magnet.isTrigger = true;
+                magnet.radius = 1.3f;
+                magnet.gameObject.AddComponent<PlayerMagnet>();
             }
             animation.killedTargets = Player.Build.Many(2, i => Player.Build.Node("KilledTarget" + i, player.transform).transform);
             animation.brokenGlasFx = Player.Build.Many(2, i => Player.Build.Node("BrokenGlass" + i, player.transform)).ToList();
+            animation.brokenGlasFx.ForEach(o => o.SetActive(false));
 
-            GameObject magnet = Player.Build.Node("Magnet", player.transform, typeof(SphereCollider), typeof(PlayerMagnet));
-            magnet.GetComponent<SphereCollider>().isTrigger = true;
-            magnet.GetComponent<SphereCollider>().radius = 1.3f;
             Sensor(player, "Activator", 60f);
             Sensor(player, "Deactivator", -20f);
             return player;
@@ -57,11 +73,17 @@ namespace Player
 
         private static void Sensor(GameObject player, string tag, float z)
         {
-            GameObject sensor = Player.Build.Node(tag, player.transform, typeof(BoxCollider));
+            BoxCollider sensor = Player.Build.Add<BoxCollider>(tag, player.transform);
             sensor.tag = tag;
             sensor.transform.localPosition = new Vector3(0f, 0f, z);
-            sensor.GetComponent<BoxCollider>().isTrigger = true;
-            sensor.GetComponent<BoxCollider>().size = new Vector3(30f, 30f, 1f);
+            sensor.isTrigger = true;
+            sensor.size = new Vector3(30f, 30f, 1f);
+        }
+
+        // The effects the player's death and revive call by character: a puff per slot.
+        public static void WireFx(FxController fx)
+        {
+            fx.playerPuff = Player.Build.Many(2, i => Player.Build.Add<ParticleSystem>("PlayerPuff" + i, fx.transform));
         }
     }
 }

@@ -66,11 +66,11 @@ public class Balancer : MSingleton<Balancer> {
 
         Debug.LogError("-------------------- Simulation set results");
 
-        float avgScore = this._simulationResults.Sum(o => o.score) / this._simulationResults.Count;
-        float avgCoins = this._simulationResults.Sum(o => o.coins) / this._simulationResults.Count;
-        float avgPowerups = this._simulationResults.Sum(o => o.powerups) / this._simulationResults.Count;
-        float avgLolipops = this._simulationResults.Sum(o => o.lolipops) / this._simulationResults.Count;
-        float avgUniqueParts = this._simulationResults.Sum(o => o.uniqueParts) / this._simulationResults.Count;
+        float avgScore = this._simulationResults.Sum(o => o.score) / (float)this._simulationResults.Count;
+        float avgCoins = this._simulationResults.Sum(o => o.coins) / (float)this._simulationResults.Count;
+        float avgPowerups = this._simulationResults.Sum(o => o.powerups) / (float)this._simulationResults.Count;
+        float avgLolipops = this._simulationResults.Sum(o => o.lolipops) / (float)this._simulationResults.Count;
+        float avgUniqueParts = this._simulationResults.Sum(o => o.uniqueParts) / (float)this._simulationResults.Count;
 
         Debug.LogError("T: " + data.time + " SM: " + (data.scoreMultiplayer + data.dailyBonusMultiplier));
         Debug.LogError("Lolipops: " + this._simulationResults.Sum(o => o.lolipops) + " Avg: " + avgLolipops);

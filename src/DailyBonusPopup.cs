@@ -97,7 +97,7 @@ public class DailyBonusPopup : BasePopup
     private void DailyBonusReadyToClaimResponse()
     {
         buttonLabel.text = GameData.Instance.hasDailyBonusToClaim ?
-            Language.Get("_CLAIM") : Language.Get("_CLOSE");
+            Language.Get("__CLAIM") : Language.Get("__CLOSE");
         _bonusDay = GameData.Instance.DailyBonusMultipler.Value;
     }
 

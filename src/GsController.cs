@@ -570,7 +570,7 @@ public class GsController : MSingleton<GsController>
 						LeaderboardEntry item = JsonUtility.FromJson<LeaderboardEntry>(first.JSONString);
 						list.Add(item);
 					}
-					if (list.SingleOrDefault((LeaderboardEntry o) => o.userId == GameData.gsUserID) == null)
+					if (list.SingleOrDefault((LeaderboardEntry o) => o.userId == GameData.gsUserID) == null && response.Data.Any((AroundMeLeaderboardResponse._LeaderboardData o) => o.UserId == GameData.gsUserID))
 					{
 						AroundMeLeaderboardResponse._LeaderboardData aroundMeLeaderboardResponse_LeaderboardData = response.Data.SingleOrDefault((AroundMeLeaderboardResponse._LeaderboardData o) => o.UserId == GameData.gsUserID);
 						long? rank = aroundMeLeaderboardResponse_LeaderboardData.Rank;

@@ -51,7 +51,6 @@ public class PowerupStartBoost : BasePowerup
         MSingleton<Fasade>.Instance.fxController.CreatePlayerPuffFx(1);
         MSingleton<Fasade>.Instance.playerController.DeactivateSpeedBoost();
         MSingleton<Fasade>.Instance.progressionManager.UnfreezeProgression();
-        base.Deactivate();
         foreach (GameObject f in fx)
         {
             f.SetActive(false);

@@ -98,6 +98,7 @@ public class SoundManager : MSingleton<SoundManager> {
         if (ambient != null)
         {
             ambient.Stop();
+            if (ambient == _currentAmbient) _currentAmbient = null;
         }
     }
     //--------------------------------------------------------------

@@ -21,8 +21,8 @@ public class TournamentResultPopup : BasePopup
         var startDelay = 0.35f;
         for (var i = _data.winners.Count - 1; i > -1; i--)
         {
-            entries[i].Init(_data.winners[i], startDelay);
             entries[i].gameObject.SetActive(true);
+            entries[i].Init(_data.winners[i], startDelay);
             startDelay += 0.3f;
         }
     }

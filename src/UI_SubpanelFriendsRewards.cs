@@ -61,7 +61,7 @@ public class UI_SubpanelFriendsRewards : MonoBehaviour
     {
         foreach (var item in currentList)
         {
-            if (item.gameObject != null)
+            if (item != null)
                 Destroy(item.gameObject);
         }
         currentList.Clear();

@@ -84,15 +84,16 @@ public class StartTests
     {
         Boot.ToMainMenu();
         PopupManager popups = PopupManager.Instance;
+        int before = popups.currentPopups;
 
         popups.CreatePopup(PribeNex.PopupType.QuitPopup, new QuitPopupData());
         popups.CreatePopup(PribeNex.PopupType.QuitPopup, new QuitPopupData());
-        Assert.Equal(2, popups.currentPopups);
+        Assert.Equal(before + 2, popups.currentPopups);
 
         Boot.Tap("QuitPopup", "OnCancel");
-        Assert.Equal(2, popups.currentPopups);
+        Assert.Equal(before + 2, popups.currentPopups);
         Engine.Run(0.5f);
-        Assert.Equal(1, popups.currentPopups);
+        Assert.Equal(before + 1, popups.currentPopups);
         Assert.Single(Object.FindObjectsOfType<QuitPopup>());
     }
 }

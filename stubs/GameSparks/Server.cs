@@ -461,7 +461,7 @@ namespace GameSparks.StandIn
 
         private static long Score(string code) => P.scores.TryGetValue(code, out long s) ? s : 0;
 
-        // Every board holds the player's row (0 until a score is posted) and the seeded players' scores.
+        // A board holds the seeded players' scores and the player's row once a score is posted.
         private static List<Row> Board(string code)
         {
             if (!IsBoard(code))
@@ -472,11 +472,14 @@ namespace GameSparks.StandIn
             {
                 userId = o.userId, userName = o.displayName, country = o.country, facebookId = o.facebookId, when = o.when, score = o.scores[code],
             }).ToList();
-            rows.Add(new Row
+            if (P.scores.ContainsKey(code))
             {
-                userId = P.userId, userName = P.displayName, country = P.country, facebookId = P.facebookId,
-                when = P.scoreDates.TryGetValue(code, out string when) ? when : State.clock, score = Score(code),
-            });
+                rows.Add(new Row
+                {
+                    userId = P.userId, userName = P.displayName, country = P.country, facebookId = P.facebookId,
+                    when = P.scoreDates.TryGetValue(code, out string when) ? when : State.clock, score = Score(code),
+                });
+            }
             return rows.OrderByDescending(o => o.score).ThenBy(o => o.userId == P.userId ? 1 : 0).ToList();
         }
 
@@ -520,7 +523,7 @@ namespace GameSparks.StandIn
             {
                 ["leaderboardShortCode"] = code,
                 ["first"] = new JArray(rows.Take(first).Select((o, i) => RowJson(o, i + 1))),
-                ["data"] = new JArray(rows.Skip(start).Take(count).Select((o, i) => RowJson(o, start + i + 1))),
+                ["data"] = new JArray(rows.Skip(start).Take(me < 0 ? 0 : count).Select((o, i) => RowJson(o, start + i + 1))),
             };
         }
 

@@ -4,18 +4,24 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
 {
     internal static class Messages
     {
-        private static readonly Dictionary<Tuple<Type, string>, MethodInfo[]> _cache = new Dictionary<Tuple<Type, string>, MethodInfo[]>();
+        private static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> _cache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
+        private static readonly Dictionary<MethodInfo, Action<object>> _calls = new Dictionary<MethodInfo, Action<object>>();
 
         internal static MethodInfo[] Find(Type type, string name)
         {
-            Tuple<Type, string> key = Tuple.Create(type, name);
-            if (!_cache.TryGetValue(key, out MethodInfo[] methods))
+            if (!_cache.TryGetValue(type, out Dictionary<string, MethodInfo[]> byName))
+            {
+                byName = new Dictionary<string, MethodInfo[]>();
+                _cache[type] = byName;
+            }
+            if (!byName.TryGetValue(name, out MethodInfo[] methods))
             {
                 methods = new MethodInfo[0];
                 for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -28,9 +34,21 @@ namespace UnityEngine
                         break;
                     }
                 }
-                _cache[key] = methods;
+                byName[name] = methods;
             }
             return methods;
+        }
+
+        // A compiled call for a parameterless void message, so the frame loop's messages stay cheap.
+        private static Action<object> Compiled(MethodInfo method)
+        {
+            if (!_calls.TryGetValue(method, out Action<object> call))
+            {
+                ParameterExpression target = Expression.Parameter(typeof(object));
+                call = Expression.Lambda<Action<object>>(Expression.Call(Expression.Convert(target, method.DeclaringType), method), target).Compile();
+                _calls[method] = call;
+            }
+            return call;
         }
 
         // Calls a message if the script has it; exceptions are logged as Unity logs them.
@@ -40,6 +58,18 @@ namespace UnityEngine
             if (methods.Length == 0)
             {
                 return false;
+            }
+            if (value == null && methods.Length == 1 && methods[0].ReturnType == typeof(void) && methods[0].GetParameters().Length == 0)
+            {
+                try
+                {
+                    Compiled(methods[0])(target);
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
+                return true;
             }
             object result = Invoke(target, methods, value, name);
             if (result is IEnumerator routine && (name == "OnEnable" || name == "Awake" || name == "OnDisable") == false && name != "Start")

@@ -367,20 +367,31 @@ namespace UnityEngine
         internal static List<T> ActiveBehaviours<T>() where T : Component
         {
             List<T> result = new List<T>();
-            foreach (GameObject root in _roots.ToList())
+            Stack<Transform> stack = new Stack<Transform>();
+            for (int r = _roots.Count - 1; r >= 0; r--)
             {
-                if (root.pending || root.destroyed)
+                GameObject root = _roots[r];
+                if (!root.pending && !root.destroyed && root.activeSelf)
                 {
-                    continue;
+                    stack.Push(root.transform);
                 }
-                foreach (GameObject go in Subtree(root, true))
+            }
+            while (stack.Count > 0)
+            {
+                GameObject go = stack.Pop().gameObjectRaw;
+                foreach (Component c in go.components)
                 {
-                    foreach (Component c in go.components)
+                    if (c is T t && !c.destroyed && c.awoken)
                     {
-                        if (c is T t && !c.destroyed && c.awoken)
-                        {
-                            result.Add(t);
-                        }
+                        result.Add(t);
+                    }
+                }
+                List<Transform> children = go.transform.children;
+                for (int i = children.Count - 1; i >= 0; i--)
+                {
+                    if (children[i].gameObjectRaw.activeSelf)
+                    {
+                        stack.Push(children[i]);
                     }
                 }
             }
@@ -428,7 +439,8 @@ namespace UnityEngine
 
         internal static void Deactivated(GameObject root)
         {
-            foreach (GameObject go in Subtree(root, true).ToList())
+            // The root itself may already be inactive (SetActive(false)); its active children follow.
+            foreach (GameObject go in new[] { root }.Concat(root.transform.children.SelectMany(child => Subtree(child.gameObjectRaw, true))).ToList())
             {
                 foreach (Component c in go.components.ToList())
                 {

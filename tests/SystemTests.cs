@@ -1,0 +1,502 @@
+// Settings and system (J35-J44): settings, popups, ads, notification, remote settings,
+// cross-promotion, balance tool, coming back to the app, debug overlay and sound.
+using System;
+using System.IO;
+using System.Linq;
+using GameSparks.StandIn;
+using GoogleMobileAds.Api;
+using PribeNex;
+using UnityEngine;
+using UnityEngine.Video;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class SystemTests
+{
+    // J35
+    [Fact]
+    public void MuteAndQualityAreSavedAndComeBackAfterAReload()
+    {
+        Menu();
+        Settings();
+        Assert.Equal("Sound: on", Boot.Label("UI/Panels/Settings/soundBtn/label"));
+        Assert.Equal("Quality: High", Boot.Label("UI/Panels/Settings/qualityLabel"));
+
+        Boot.Tap("Mute_Text_Button", "OnClick");
+        Boot.Tap("UI_Panel_Settings", "OnButtonLowQuality");
+        Assert.Equal("Sound: off", Boot.Label("UI/Panels/Settings/soundBtn/label"));
+        Assert.Equal("Quality: Low", Boot.Label("UI/Panels/Settings/qualityLabel"));
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(720, Screen.width);
+        Assert.False(Object.FindObjectOfType<QualitySceneProfile>().objects.Single().activeSelf);
+
+        Boot.Tap("UI_Panel_Settings", "OnButtonReloadGame");
+        Engine.Run(12f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Settings();
+        Assert.Equal("Sound: off", Boot.Label("UI/Panels/Settings/soundBtn/label"));
+        Assert.Equal("Quality: Low", Boot.Label("UI/Panels/Settings/qualityLabel"));
+        Assert.Equal(0f, AudioListener.volume);
+
+        Boot.Tap("Mute_Text_Button", "OnClick");
+        Boot.Tap("UI_Panel_Settings", "OnButtonHighQuality");
+        Assert.Equal("Sound: on", Boot.Label("UI/Panels/Settings/soundBtn/label"));
+        Assert.Equal(1080, Screen.width);
+        // The scene being unloaded by the reload: the menu's OnDestroy reaches for the Cooldown
+        // that went before it; nothing else failed.
+        Assert.All(Engine.Exceptions, e => Assert.Contains("UI_Panel_MainMenu.OnDestroy", e.StackTrace));
+    }
+
+    [Fact]
+    public void ALanguageSwitchChangesTheLabelsAndAnUnknownOneChangesNothing()
+    {
+        Menu();
+        Assert.Equal("Play", Boot.Label("UI/Panels/MainMenu/playLabel"));
+        Assert.Null(Boot.Label("UI/Panels/MainMenu/polishGroupBtn/label"));
+
+        Settings();
+        Boot.Tap("UI_Panel_Settings", "SetLanguage", "PL");
+        Engine.Run(1f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.Equal("Zmieniono język", Boot.Label("Managers/PopupManager/Tooltip(Clone)/label"));
+        Assert.Equal("Graj", Boot.Label("UI/Panels/MainMenu/playLabel"));
+        Assert.Equal("Ustawienia", Boot.Label("UI/Panels/MainMenu/settingsLabel"));
+        Assert.NotNull(Boot.Label("UI/Panels/MainMenu/polishGroupBtn/label"));
+
+        Settings();
+        Assert.Equal("Jakość: Wysoka", Boot.Label("UI/Panels/Settings/qualityLabel"));
+        Boot.Tap("UI_Panel_Settings", "SetLanguage", "XX");
+        Engine.Run(1f);
+        Assert.Equal("Graj", Boot.Label("UI/Panels/MainMenu/playLabel"));
+        Assert.Equal(LanguageCode.PL, Language.CurrentLanguage());
+    }
+
+    [Fact]
+    public void SettingsReplaysTheTutorialAndOpensItsLinks()
+    {
+        Menu();
+        FinishTutorial();
+        Assert.DoesNotContain("Swipe left or right to turn", Boot.Screen());
+
+        Settings();
+        Boot.Tap("UI_Panel_Settings", "OnBtnReplyTutorial");
+        Engine.Run(1f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.Contains("Swipe left or right to turn", Boot.Screen());
+        Assert.True(TutorialManager.IS_IN_TUTORIAL);
+        Assert.Equal(1, PlayerPrefs.GetInt("IS_IN_TUTORIAL_2"));
+
+        Settings();
+        foreach (string link in new[] { "OpenPrivacyPolicy", "OpenFacebookPage", "OpenSupportPage", "OpenInstagramPage" })
+        {
+            Boot.Tap("UI_Panel_Settings", link);
+        }
+        Assert.Equal(4, Application.OpenedUrls.Distinct().Count());
+        Boot.Tap("UI_Panel_Settings", "OnButtonQuit");
+        Assert.True(Application.QuitRequested);
+        Boot.NoExceptions();
+    }
+
+    // J36
+    [Fact]
+    public void EscapeOnTheMenuAsksToQuitOnceTheTutorialIsDone()
+    {
+        Menu();
+        Key("Escape");
+        Assert.Contains("popups: \n", Boot.Screen());
+
+        FinishTutorial();
+        Key("Escape");
+        Assert.Contains("popups: QuitPopup", Boot.Screen());
+        Key("Escape");
+        Engine.Run(1f);
+        Assert.Contains("popups: \n", Boot.Screen());
+        Assert.False(Application.QuitRequested);
+
+        Key("Escape");
+        Boot.Tap("QuitPopup", "OnQuit");
+        Engine.Run(1f);
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void RateUsComesAfterEnoughRunsAndNeverAgainOnceRated()
+    {
+        Menu();
+        // The 26th end of a run (the boot counts as one) shows an interstitial instead.
+        EndRuns(25);
+        Assert.DoesNotContain("RateUs", Boot.Screen());
+        EndRuns(1);
+        Assert.Contains("popups: RateUs", Boot.Screen());
+
+        Boot.Tap("RateUsPopup", "OnButtonLater");
+        Engine.Run(1f);
+        Assert.Equal(0, PlayerPrefs.GetInt("rateUsCounter"));
+        EndRuns(26);
+        Assert.Contains("popups: RateUs", Boot.Screen());
+
+        Boot.Tap("RateUsPopup", "OnButtonRate");
+        Engine.Run(1f);
+        Assert.StartsWith("https://play.google.com/", Application.OpenedUrls.Single());
+        EndRuns(30);
+        Assert.DoesNotContain("RateUs", Boot.Screen());
+    }
+
+    [Fact]
+    public void MoreGamesListsThisPlatformsGamesAndOpensTheirStorePages()
+    {
+        Menu();
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonMoreGames");
+        Engine.Run(1f);
+        UI_MoreGamesButton[] buttons = Object.FindObjectsOfType<UI_MoreGamesButton>();
+        Assert.Equal(new[] { "blockbuilder_banner", "skyhopper_banner", "wordfarm_banner" },
+            buttons.Select(b => b.bannerImage.sprite.name).OrderBy(n => n));
+
+        Boot.Tap("UI_MoreGamesButton", "OnClick");
+        Assert.StartsWith("https://play.example/store/apps/details?id=com.example.", Application.OpenedUrls.Single());
+        Key("Escape");
+        Engine.Run(1f);
+        Assert.Contains("popups: \n", Boot.Screen());
+    }
+
+    [Fact]
+    public void TheFacebookGroupOpensOnlyInPolish()
+    {
+        Menu();
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonPolishGroup");
+        Engine.Run(1f);
+        Boot.Tap("FacebookGroupPopup", "OnButtonOpenUrl");
+        Engine.Run(1f);
+        Assert.Empty(Application.OpenedUrls);
+        Assert.Contains("popups: \n", Boot.Screen());
+
+        Settings();
+        Boot.Tap("UI_Panel_Settings", "SetLanguage", "PL");
+        Engine.Run(1f);
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonPolishGroup");
+        Engine.Run(1f);
+        Boot.Tap("FacebookGroupPopup", "OnButtonOpenUrl");
+        Assert.Single(Application.OpenedUrls);
+    }
+
+    [Fact]
+    public void TheChangeLogShowsItsPagesOncePerVersion()
+    {
+        Boot.Start();
+        Engine.Run(6f);
+        Player.Commands.Type("Tester");
+        Boot.Tap("SetNamePopup", "OnClick");
+        Engine.Run(5f);
+        Assert.Contains("ChangeLog", Boot.Screen().Split('\n')[1]);
+        Assert.Equal("New skins in the shop!", Boot.Label("Managers/PopupManager/ChangeLogPopup(Clone)/label"));
+        ChangeLogPopup popup = Object.FindObjectOfType<ChangeLogPopup>();
+        Assert.True(popup.nextBtn.activeSelf);
+        Boot.Tap("ChangeLogPopup", "NextStep");
+        Assert.Equal("Weekly challenges with prizes!", Boot.Label("Managers/PopupManager/ChangeLogPopup(Clone)/label"));
+        Assert.True(popup.closeBtn.activeSelf);
+        Boot.Tap("ChangeLogPopup", "Close");
+        Engine.Run(1f);
+        Assert.DoesNotContain("ChangeLog", Boot.Screen());
+
+        Fasade.Instance.gamePlayManager.ReloadGame();
+        Engine.Run(12f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.DoesNotContain("ChangeLog", Boot.Screen());
+    }
+
+    // J37
+    [Fact]
+    public void TheBannerHidesDuringARunAndComesBackAfter()
+    {
+        Menu();
+        BannerView banner = AdsStandIn.Banners.Single();
+        Assert.True(banner.Visible);
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
+        Engine.Run(2f);
+        Assert.Contains("panel: InGame", Boot.Screen());
+        Assert.False(banner.Visible);
+
+        Boot.Tap("GamePlayManager", "LoadMainScreen");
+        Engine.Run(2f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.True(banner.Visible);
+    }
+
+    [Fact]
+    public void AnInterstitialFollowsEveryOtherRunAfterTheFirstFew()
+    {
+        Menu();
+        EndRuns(4);
+        Assert.DoesNotContain(AdsStandIn.Shown, s => s.StartsWith("Interstitial"));
+        EndRuns(1);
+        Assert.Contains(AdsStandIn.Shown, s => s.StartsWith("Interstitial") && s.EndsWith("closed"));
+        Assert.Equal(1f, AudioListener.volume);
+        EndRuns(1);
+        Assert.Single(AdsStandIn.Shown, s => s.StartsWith("Interstitial") && s.EndsWith("shown"));
+        EndRuns(1);
+        Assert.Equal(2, AdsStandIn.Shown.Count(s => s.StartsWith("Interstitial") && s.EndsWith("shown")));
+    }
+
+    [Fact]
+    public void ARewardedVideoFromTheMenuGivesTheDiamondBonus()
+    {
+        Menu();
+        long tokens = GsServer.State.player.tokens;
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonShowRewardedVideo");
+        Engine.Run(1f);
+        Assert.Equal("Free diamonds", Boot.Label("Managers/PopupManager/SimplePopupPopup(Clone)/titleLabel"));
+        Boot.Tap("SimplePopup", "OnButtonNegative");
+        Engine.Run(1f);
+        Assert.DoesNotContain(AdsStandIn.Shown, s => s.StartsWith("Rewarded"));
+
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonShowRewardedVideo");
+        Engine.Run(1f);
+        Boot.Tap("SimplePopup", "OnButtonPositive");
+        Engine.Run(2f);
+        Assert.Contains(AdsStandIn.Shown, s => s.StartsWith("Rewarded") && s.EndsWith("closed"));
+        Assert.True(GsServer.State.player.tokens > tokens);
+        Assert.True(GameData.Instance.hasClaimedVideoGemBonus);
+        Assert.True(Cooldown.Instance.getFreeGemsOrBoxCooldown);
+        Assert.DoesNotContain("WaitingPopup", string.Join(",", Object.FindObjectsOfType<Transform>().Select(t => t.name)));
+    }
+
+    // J38: nothing in the game schedules a notification; this is what a caller gets.
+    [Fact]
+    public void TheNotificationManagerKeepsOnlyTheLatestNotification()
+    {
+        Menu();
+        NotificationManager.SetLocalNotiffication(TimeSpan.FromHours(8), "Come back", "Your bonus waits");
+        NotificationManager.SetLocalNotiffication(TimeSpan.FromHours(24), "Daily word", "A new word is here");
+        string pending = Assets.SimpleAndroidNotifications.NotificationManager.Pending.Single();
+        Assert.Contains("1.00:00:00", pending);
+        Assert.Contains("Daily word", pending);
+        NotificationManager.CancelAllLocalNotiffications();
+        Assert.Empty(Assets.SimpleAndroidNotifications.NotificationManager.Pending);
+    }
+
+    // J39
+    [Fact]
+    public void RemoteDataStartsFromItsDefaultsAndRereadsWhenRemoteSettingsUpdate()
+    {
+        Menu();
+        Settings();
+        Assert.Equal("DF-01", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
+        Assert.Equal(3, RemoteData.MAX_VDO_REVIVES);
+        Assert.Equal(25, RemoteData.RATE_US_POPUP_RUN_COUNT);
+
+        // The stand-in holds no remote values, so an update gives each key its default again.
+        RemoteData data = Object.FindObjectOfType<RemoteData>();
+        data.REMOTE_SETTINGS_ID_DEFAULT = "DF-02";
+        data.MAX_VDO_REVIVES_DEFAULT = 5;
+        RemoteSettings.ForceUpdate();
+        Boot.Tap("UI_Panel_Settings", "OnButtonBack");
+        Engine.Run(1f);
+        Settings();
+        Assert.Equal("DF-02", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
+        Assert.Equal(5, RemoteData.MAX_VDO_REVIVES);
+    }
+
+    // J40
+    [Fact]
+    public void TheMenuPlaysTheNextPromoVideoAndATapOpensItsStore()
+    {
+        Menu();
+        VideoPlayer video = Object.FindObjectOfType<VideoPlayer>();
+        Assert.Equal(new[] { "skyhopper_promo", "wordfarm_promo", "skyhopper_promo" }, Enumerable.Range(0, 3).Select(i =>
+        {
+            Settings();
+            Boot.Tap("UI_Panel_Settings", "OnButtonBack");
+            Engine.Run(1f);
+            Assert.True(video.isPlaying);
+            Assert.Equal(1f, video.GetComponent<CanvasGroup>().alpha);
+            return video.clip.name;
+        }));
+        Boot.Tap("VideoAdPlayer", "OnAdClick");
+        Assert.EndsWith("com.example.skyhopper", Application.OpenedUrls.Single());
+    }
+
+    // J41: the simulation is for a player past the tutorial, whose first step would stop the run.
+    [Fact]
+    public void TheBalanceSimulationPlaysItsRunsAndLogsTheAverages()
+    {
+        Menu();
+        FinishTutorial();
+        Assert.Null(Boot.Label("UI/Panels/MainMenu/startSimulationBtn/label"));
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Boot.Tap("Balancer", "StartSimulation");
+            Engine.Run(20f);
+            Assert.Equal("x3", Boot.Label("UI/Panels/InGame/scoreMultpilerLabel"));
+            Assert.NotEqual("0", Boot.Label("UI/Panels/InGame/coinsLabel"));
+            Engine.Run(50f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Balancer.SIMULATOR = false;
+        }
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        string[] lines = log.ToString().Split('\n');
+        Assert.Equal(2, lines.Count(l => l.StartsWith("[Ads] Banner") && l.EndsWith("hidden")));
+        Assert.Contains("T: 0.5 SM: 3", log.ToString());
+        // Each total and its average over the two runs: "Lolipops: 1 Avg: 0.5".
+        foreach (string line in lines.Where(l => l.Contains(" Avg: ")))
+        {
+            string[] words = line.Split(' ');
+            Assert.Equal(float.Parse(words[words.Length - 3]) / 2f, float.Parse(words[words.Length - 1]));
+        }
+        Assert.Contains(lines, l => l.Contains("Avg Score: "));
+    }
+
+    // J42: the long branch compares DateTime.Now with the pause time and needs 30 real minutes.
+    [Fact]
+    public void AShortTripAwayKeepsTheGameAsItWas()
+    {
+        Menu();
+        GameData data = GameData.Instance;
+        Engine.ApplicationPause(true);
+        Engine.Run(2f);
+        Engine.ApplicationPause(false);
+        Engine.Run(2f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.Same(data, GameData.Instance);
+        Assert.True(data);
+    }
+
+    // J43
+    [Fact]
+    public void TheDebugOverlayTogglesTheCanvasAndStartsARun()
+    {
+        Menu();
+        Canvas canvas = GameObject.Find("UI").GetComponent<Canvas>();
+        Click(Screen.width / 2, 10);
+        Assert.True(canvas.enabled);
+        Click(10, 10);
+        Assert.False(canvas.enabled);
+        Click(10, 10);
+        Assert.True(canvas.enabled);
+
+        Click(Screen.width - 10, 10);
+        Engine.Run(2f);
+        Assert.Contains("panel: InGame", Boot.Screen());
+    }
+
+    // J44
+    [Fact]
+    public void SoundsPlayStopAndFadeByType()
+    {
+        Menu();
+        SoundManager sound = SoundManager.Instance;
+        AudioSource menuMusic = sound.mainMusicClips.Single(m => m.type == Sfx_MainMusic.Menu).source;
+        AudioSource gameMusic = sound.mainMusicClips.Single(m => m.type == Sfx_MainMusic.GameMusic).source;
+        Assert.True(menuMusic.isPlaying);
+        Assert.Equal(0.5f, menuMusic.volume);
+
+        sound.PlayMainMusic(Sfx_MainMusic.GameMusic);
+        Engine.Run(0.75f);
+        Assert.InRange(menuMusic.volume, 0.2f, 0.3f);
+        Engine.Run(1f);
+        Assert.False(menuMusic.isPlaying);
+        Assert.Equal(0.5f, gameMusic.volume);
+
+        sound.PlaySingleSfx(Sfx_Single.Tap);
+        AudioSource tap = sound.sfxSinleSounds.Single(s => s.sfxType == Sfx_Single.Tap).GetComponent<AudioSource>();
+        Assert.True(tap.isPlaying);
+        sound.PauseSingleFx(Sfx_Single.Tap);
+        Assert.False(tap.isPlaying);
+
+        SfxSeqence horn = sound.sfxSeqences.Single();
+        Assert.Equal(new[] { "carHorn_0", "carHorn_1", "carHorn_2", "carHorn_0" }, Enumerable.Range(0, 4).Select(i =>
+        {
+            sound.PlaySfxSeqence(Sfx_Sequence.carHorn, 1f);
+            Engine.Run(0.1f);
+            return horn.audioSource.clip.name;
+        }));
+        Engine.Run(1.5f);
+        sound.PlaySfxSeqence(Sfx_Sequence.carHorn, 1f);
+        Engine.Run(0.1f);
+        Assert.Equal("carHorn_0", horn.audioSource.clip.name);
+
+        sound.PlayRandomSfx(Sfx_Random.PopupShowHide);
+        Assert.StartsWith("PopupShowHide_", sound.sfxRandomSounds.Single(r => r.sfxRandomType == Sfx_Random.PopupShowHide).audioSource.clip.name);
+
+        SoundManager.MuteTemporary();
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.False(SoundManager.IsMuted());
+        SoundManager.UnMuteTemporary();
+        Assert.Equal(1f, AudioListener.volume);
+        sound.SetMasterVolume(0f);
+        Engine.Run(0.35f);
+        Assert.InRange(AudioListener.volume, 0.4f, 0.6f);
+        Engine.Run(0.5f);
+        Assert.Equal(0f, AudioListener.volume);
+        Boot.NoExceptions();
+    }
+
+    [Fact]
+    public void TheTownAmbienceComesBackAfterARevive()
+    {
+        Menu();
+        AudioSource town = SoundManager.Instance.sfxAmbients.Single(a => a.type == Sfx_Ambient.Town).source;
+        Assert.True(town.isPlaying);
+        GamePlayManager game = Fasade.Instance.gamePlayManager;
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
+        Engine.Run(3f);
+
+        game.OnPlayerKilled(0);
+        Engine.Run(2.5f);
+        Assert.False(town.isPlaying);
+        game.Revive();
+        Engine.Run(2.5f);
+        Assert.True(town.isPlaying);
+        Assert.Equal(0.5f, town.volume);
+    }
+
+    private static void Menu()
+    {
+        Boot.ToMainMenu();
+        if (Object.FindObjectOfType<ChangeLogPopup>() != null)
+        {
+            Boot.Tap("ChangeLogPopup", "Close");
+            Engine.Run(1f);
+        }
+    }
+
+    private static void Settings()
+    {
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonSettings");
+        Engine.Run(1f);
+    }
+
+    // What the tutorial's last trigger does at the end of the first run.
+    private static void FinishTutorial()
+    {
+        Boot.Tap("TutorialManager", "ActivateTutorialStep", "FinishTutorial");
+        Engine.Run(3f);
+    }
+
+    // The run ends and the game goes back to the menu, as the result screen's Continue does.
+    private static void EndRuns(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Boot.Tap("GamePlayManager", "LoadMainScreen");
+            Engine.Run(1f);
+        }
+    }
+
+    private static void Key(string name)
+    {
+        Input.FeedKey(name);
+        Engine.Step();
+    }
+
+    private static void Click(float x, float y)
+    {
+        Input.FeedClick(x, y);
+        Engine.Step();
+    }
+}
