@@ -10,6 +10,12 @@ public static class Boot
 {
     public static void Start()
     {
+        // As in a fresh process: no handler left by an earlier test's objects (pickups and rockets
+        // on the track stay subscribed until put back, and a reset only destroys them).
+        foreach (System.Reflection.FieldInfo field in typeof(GlobalMessenger).GetFields())
+        {
+            field.SetValue(null, null);
+        }
         Engine.Reset();
         Scenes.Register();
         SceneManager.LoadScene(0);

@@ -2,7 +2,6 @@
 // environment and the tutorial; through the game scene as the player runs, swipes and taps.
 using System;
 using System.Linq;
-using System.Reflection;
 using GameSparks.StandIn;
 using Player;
 using UnityEngine;
@@ -367,12 +366,6 @@ public class InRunTests
     // A new player reaches the menu (the tutorial already done unless asked), then taps Play.
     private static void Play(Action<PlayerState> arrange = null, bool tutorialDone = true)
     {
-        // A fresh process: no handler left by an earlier test's track (pickups and rockets on the
-        // track stay subscribed until put back, and a reset only destroys them).
-        foreach (FieldInfo field in typeof(GlobalMessenger).GetFields())
-        {
-            field.SetValue(null, null);
-        }
         Boot.Start();
         PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", tutorialDone ? 0 : 1);
         arrange?.Invoke(GsServer.State.player);
