@@ -98,7 +98,10 @@ public class SoundManager : MSingleton<SoundManager> {
         if (ambient != null)
         {
             ambient.Stop();
-            if (ambient == _currentAmbient) _currentAmbient = null;
+            if (ambient == _currentAmbient)
+            {
+                _currentAmbient = null;
+            }
         }
     }
     //--------------------------------------------------------------

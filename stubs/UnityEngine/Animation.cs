@@ -40,7 +40,6 @@ namespace UnityEngine
 
         // The stand-in sets the length directly, since it holds no curves.
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool isLooping => wrapMode == WrapMode.Loop;
 
@@ -87,7 +86,6 @@ namespace UnityEngine
         public bool IsName(string name) => stateName == name;
         public float normalizedTime => clipLength > 0f ? time / clipLength : 0f;
         public float length => clipLength;
-        public int shortNameHash => (stateName ?? "").GetHashCode();
     }
 
     public class Animator : Behaviour
@@ -107,7 +105,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
-        public bool applyRootMotion { get; set; }
         public bool isInitialized => runtimeAnimatorController != null && awoken && !destroyed && gameObjectRaw.activeInHierarchy;
 
         public void Play(string stateName)
@@ -150,8 +147,6 @@ namespace UnityEngine
         }
 
         public void ResetTrigger(string name) => _triggers.Remove(name);
-        public bool GetTrigger(string name) => _triggers.Contains(name);
-        public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetInteger(string name, int value) => _parameters[name] = value;
         public int GetInteger(string name) => _parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
@@ -162,11 +157,6 @@ namespace UnityEngine
         {
             Layer l = GetLayer(layerIndex);
             return new AnimatorStateInfo { stateName = l.state, time = l.time, clipLength = l.clip != null ? l.clip.length : 0f };
-        }
-
-        public void Rebind()
-        {
-            _layers.Clear();
         }
 
         private Layer GetLayer(int index)

@@ -22,10 +22,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public void Apply()
-        {
-        }
     }
 
     public sealed class Sprite : Object
@@ -54,11 +50,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
 
-        public void SetColor(string name, Color value)
-        {
-            color = value;
-        }
-
         public void SetFloat(string name, float value)
         {
         }
@@ -68,16 +59,10 @@ namespace UnityEngine
     {
     }
 
-    public class Mesh : Object
-    {
-    }
-
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get; set; }
-        public Material[] materials { get; set; } = new Material[0];
         public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
@@ -85,15 +70,10 @@ namespace UnityEngine
     {
     }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-    }
-
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class TextMesh : Component
@@ -108,20 +88,9 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         public Color backgroundColor { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float depth { get; set; }
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -129,14 +98,12 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
     }
 
     public class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public sealed class AudioClip : Object
@@ -153,7 +120,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying => _playing && isActiveAndEnabled;
 
@@ -189,11 +155,6 @@ namespace UnityEngine
         {
             _playing = false;
         }
-
-        public void UnPause()
-        {
-            _playing = true;
-        }
     }
 
     public class AudioListener : Behaviour
@@ -208,7 +169,6 @@ namespace UnityEngine
         private bool _emissionEnabled = true;
 
         public bool isPlaying => _playing;
-        public bool isStopped => !_playing;
         public int particleCount { get; private set; }
         public EmissionModule emission => new EmissionModule(this);
         public MainModule main => new MainModule(this);
@@ -276,8 +236,6 @@ namespace UnityEngine
                 get { return _system._emissionEnabled; }
                 set { _system._emissionEnabled = value; }
             }
-
-            public float rateOverTimeMultiplier { get; set; }
         }
 
         public struct MainModule
@@ -290,7 +248,6 @@ namespace UnityEngine
             }
 
             public bool loop { get; set; }
-            public float duration => 1f;
         }
     }
 }

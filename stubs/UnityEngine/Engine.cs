@@ -33,8 +33,6 @@ namespace UnityEngine
         // Exceptions thrown by the scripts' messages, logged as Unity logs them; tests read it.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static int Frame => Time.frameCount;
-
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
             _scenes[buildIndex] = Tuple.Create(name, build);

@@ -14,11 +14,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float frame)
@@ -52,11 +50,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + message);
@@ -87,7 +80,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static string version => "1.0";
         public static string identifier => "com.standin.runner";
         public static int targetFrameRate { get; set; } = -1;
@@ -117,7 +109,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-        public static float dpi => 440f;
         public static bool fullScreen { get; set; } = true;
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -133,7 +124,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
         public static void Save()
         {
@@ -199,8 +189,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => _touches.Count;
         public static Touch[] touches => _touches.ToArray();
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; }
 
         public static Touch GetTouch(int index) => _touches[index];
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key.ToString());
@@ -210,8 +198,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key.ToString());
         public static bool GetKeyUp(string name) => _up.Contains(Normalize(name));
         public static bool GetMouseButtonDown(int button) => button == 0 && _mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && _mouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && _mouseUp;
 
         private static string Normalize(string name)
         {
@@ -331,46 +317,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute()
-        {
-        }
-
-        public SpaceAttribute(float height)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute()
-        {
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -396,16 +342,6 @@ namespace UnityEngine
         public string fileName { get; set; }
         public string menuName { get; set; }
         public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
     }
 
     public class ScriptableObject : Object
@@ -482,17 +418,11 @@ namespace UnityEngine
             string folder = path.TrimEnd('/');
             return _assets.Where(a => (a.Key == folder || a.Key.StartsWith(folder + "/")) && type.IsInstanceOfType(a.Value)).Select(a => a.Value).ToArray();
         }
-
-        public static void UnloadUnusedAssets()
-        {
-        }
     }
 
     public static class QualitySettings
     {
         private static int _level = 1;
-
-        public static int GetQualityLevel() => _level;
 
         public static void SetQualityLevel(int index)
         {
@@ -507,7 +437,6 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; }
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; }
@@ -515,7 +444,6 @@ namespace UnityEngine
         public static Color ambientSkyColor { get; set; }
         public static Color ambientEquatorColor { get; set; }
         public static Color ambientGroundColor { get; set; }
-        public static Color ambientLight { get; set; }
     }
 
     public static class Handheld
@@ -552,22 +480,6 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; }
 
         public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
     }

@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => Engine.SceneIndex(handle);
         public string name => Engine.SceneName(handle);
-        public bool isLoaded => handle != 0;
     }
 
     public static class SceneManager

@@ -73,8 +73,6 @@ namespace UnityEngine
             return new Vector3(s.x != 0f ? local.x / s.x : 0f, s.y != 0f ? local.y / s.y : 0f, s.z != 0f ? local.z / s.z : 0f);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
         public Transform parent
         {
             get { return parentRaw; }
@@ -82,7 +80,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentRaw == null ? this : parentRaw.root;
-        public int childCount => children.Count;
 
         public void SetParent(Transform newParent)
         {
@@ -141,8 +138,6 @@ namespace UnityEngine
             }
         }
 
-        public Transform GetChild(int index) => children[index];
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -152,20 +147,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentRaw)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex() => parentRaw == null ? 0 : parentRaw.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
@@ -180,19 +161,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToList())
-            {
-                child.SetParent(null);
-            }
         }
 
         public void LookAt(Transform target)
@@ -240,11 +208,5 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-    }
-
-    public class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 }

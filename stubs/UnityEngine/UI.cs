@@ -7,18 +7,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public Material material { get; set; }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        MiddleCenter = 4
     }
 
     public class Text : MaskableGraphic
@@ -36,7 +29,6 @@ namespace UnityEngine.UI
         public int resizeTextMinSize { get; set; } = 10;
         public int resizeTextMaxSize { get; set; } = 40;
         public float lineSpacing { get; set; } = 1f;
-        public TextAnchor alignment { get; set; }
     }
 
     public class Image : MaskableGraphic
@@ -52,11 +44,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
-
-        public void SetNativeSize()
-        {
-        }
     }
 
     public class RawImage : MaskableGraphic
@@ -81,8 +68,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
-        public Vector2 normalizedPosition { get; set; }
     }
 
     public class InputField : Selectable
