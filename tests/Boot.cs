@@ -1,6 +1,8 @@
 // Starts the game for a test as the start does (tests/ shares player/'s scene registration),
 // with the engine and every stand-in reset first.
+using System;
 using System.Linq;
+using GameSparks.StandIn;
 using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,18 +24,57 @@ public static class Boot
         Engine.Step();
     }
 
-    // A new player picks a nickname and reaches the main menu; the daily bonus popup that greets
-    // the first day is closed.
-    public static void ToMainMenu()
+    // A new player picks a nickname and reaches the main menu; `arrange` sets the server up before
+    // the login, and a returning player has the tutorial done. The daily bonus and change log
+    // popups that greet a first start are closed.
+    public static void ToMainMenu(Action<ServerState> arrange = null, bool tutorialDone = false)
     {
         Start();
+        if (tutorialDone)
+        {
+            PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
+        }
+        arrange?.Invoke(GsServer.State);
         Engine.Run(6f);
         Commands.Type("Tester");
         Tap("SetNamePopup", "OnClick");
         Engine.Run(5f);
         Tap("DailyBonusPopup", "OnButtonClose");
+        if (UnityEngine.Object.FindObjectOfType<ChangeLogPopup>() != null)
+        {
+            Tap("ChangeLogPopup", "Close");
+        }
         Engine.Run(1f);
         Assert.Contains("panel: MainMenu", Screen());
+    }
+
+    // Runs the frame loop until `done`; with `revive`, a death is revived with tokens, as a
+    // player would.
+    public static bool RunUntil(Func<bool> done, float seconds = 40f, bool revive = false)
+    {
+        for (float t = 0f; t < seconds; t += 0.1f)
+        {
+            if (done())
+            {
+                return true;
+            }
+            RevivePopup popup = UnityEngine.Object.FindObjectOfType<RevivePopup>();
+            if (revive && popup != null)
+            {
+                popup.OnBtnRevive();
+            }
+            Engine.Run(0.1f);
+        }
+        return done();
+    }
+
+    // The weights of every progression set: coins, easy, medium, hard obstacles.
+    public static void Balance(int coins, int easy, int medium = 0, int hard = 0)
+    {
+        foreach (ProgressionSet set in UnityEngine.Object.FindObjectOfType<InteractiveManager>().gameProgression)
+        {
+            set.balance = new ObstacleBalanceData { coins = coins, easy = easy, medium = medium, hard = hard };
+        }
     }
 
     public static object Tap(string target, string method, string argument = null) => Commands.Tap(target, method, argument);

@@ -366,37 +366,14 @@ public class InRunTests
     // A new player reaches the menu (the tutorial already done unless asked), then taps Play.
     private static void Play(Action<PlayerState> arrange = null, bool tutorialDone = true)
     {
-        Boot.Start();
-        PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", tutorialDone ? 0 : 1);
-        arrange?.Invoke(GsServer.State.player);
-        Engine.Run(6f);
-        Commands.Type("Tester");
-        Boot.Tap("SetNamePopup", "OnClick");
-        Engine.Run(5f);
-        Boot.Tap("DailyBonusPopup", "OnButtonClose");
-        Engine.Run(1f);
+        Boot.ToMainMenu(s => arrange?.Invoke(s.player), tutorialDone);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(0.5f);
     }
 
-    // Runs the frame loop until `done`; a death is revived with tokens, as a player would.
-    private static bool RunUntil(Func<bool> done, float seconds, bool revive = true)
-    {
-        for (float t = 0f; t < seconds; t += 0.1f)
-        {
-            if (done())
-            {
-                return true;
-            }
-            RevivePopup popup = UnityEngine.Object.FindObjectOfType<RevivePopup>();
-            if (revive && popup != null)
-            {
-                popup.OnBtnRevive();
-            }
-            Engine.Run(0.1f);
-        }
-        return done();
-    }
+
+    private static bool RunUntil(Func<bool> done, float seconds, bool revive = true) => Boot.RunUntil(done, seconds, revive);
+
 
     // The track's next block, of this name, placed `ahead` of the player as the manager places it.
     private static InteractiveBlock PlaceAhead(InteractiveBlockType type, string name, float ahead)

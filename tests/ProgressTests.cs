@@ -19,7 +19,7 @@ public class ProgressTests
     [Fact]
     public void AMissionDoneGivesItsTooltipTellsTheServerAndShowsInTheList()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Boot.Tap("SesionStats", "AddCoins", "40");
         Engine.Run(0.5f);
         Assert.Equal(new[] { 0, 0, 0 }, GsServer.State.player.missionStatus.amounts);
@@ -46,7 +46,7 @@ public class ProgressTests
     [Fact]
     public void SkippingTheLastMissionFinishesTheSetAndASkipWithoutCoinsIsRefused()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Boot.Tap("SesionStats", "AddCoins", "100");
         Boot.Tap("SesionStats", "AddScore", "1900");
         Boot.Tap("UI_Panel_MainMenu", "OnButtonShop");
@@ -79,7 +79,7 @@ public class ProgressTests
     [Fact]
     public void PerGameMissionsResetAfterARunAndOthersKeepTheirCount()
     {
-        ToMenu(() => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 4, amounts = new[] { 0, 2, 0 } });
+        Boot.ToMainMenu(s => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 4, amounts = new[] { 0, 2, 0 } });
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(1f);
         Boot.Tap("SesionStats", "AddCoins", "40");
@@ -100,7 +100,7 @@ public class ProgressTests
     [Fact]
     public void AfterTheLastSetTheListHasNoMissions()
     {
-        ToMenu(() => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 5, amounts = new[] { 5000, 10, 0 } });
+        Boot.ToMainMenu(s => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 5, amounts = new[] { 5000, 10, 0 } });
         Boot.Tap("SesionStats", "AddScore", "50000");
         Engine.Run(0.5f);
 
@@ -116,7 +116,7 @@ public class ProgressTests
     [Fact]
     public void AnAchievementShowsItsBadgeAndIsClaimedThroughTheServer()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Boot.Tap("SesionStats", "OnLolipopCollected", "1");
         Engine.Run(0.5f);
         OpenAwards();
@@ -149,7 +149,7 @@ public class ProgressTests
     [Fact]
     public void AchievementProgressStopsAtTheGoalAndTheLastLevelShowsDone()
     {
-        ToMenu(() => GsServer.State.player.achievements =
+        Boot.ToMainMenu(s => GsServer.State.player.achievements =
             "{\"userAchievementData\":[{\"id\":1,\"lvl\":1,\"value\":4},{\"id\":0,\"lvl\":3,\"value\":20}]}");
         Boot.Tap("SesionStats", "OnLolipopCollected", "3");
         Engine.Run(0.5f);
@@ -199,7 +199,7 @@ public class ProgressTests
     [Fact]
     public void TheCountdownEndsWithTheNextDayToClaim()
     {
-        ToMenu(() => GsServer.State.clock = "2024-03-13T23:59:30Z");
+        Boot.ToMainMenu(s => GsServer.State.clock = "2024-03-13T23:59:30Z");
         Boot.Tap("UI_Panel_MainMenu", "OnButtonBonus");
         Engine.Run(1f);
         Assert.Equal("Close", Boot.Label(Bonus + "buttonLabel"));
@@ -239,7 +239,7 @@ public class ProgressTests
     [Fact]
     public void TheDailyWordPopupShowsTheLettersThenTheTimeToTheNextWord()
     {
-        ToMenu(() => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
+        Boot.ToMainMenu(s => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
         Boot.Tap("UI_Panel_MainMenu", "OnButtonDaillyChallenge");
         Engine.Run(1f);
         Assert.Equal(5, Boot.Screen().Split("/enabled/Letter(Clone)/label: ").Length - 1);
@@ -277,7 +277,7 @@ public class ProgressTests
     [Fact]
     public void TheWeeklyChallengeShowsItsLevelsAndLollipopsPayTheReward()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Boot.Tap("UI_Panel_MainMenu", "OnButtonWC");
         Engine.Run(1f);
         Assert.Equal("Level 1", Boot.Label(Weekly + "level1/levelLabel"));
@@ -311,7 +311,7 @@ public class ProgressTests
     [Fact]
     public void AnItemPrizeFillsTheInventoryAndTheFinishedChallengeTakesNoMoreLollipops()
     {
-        ToMenu(() => GsServer.State.player.weeklyChallenge = new GameSparks.StandIn.WeeklyChallenge
+        Boot.ToMainMenu(s => GsServer.State.player.weeklyChallenge = new GameSparks.StandIn.WeeklyChallenge
         {
             weekID = 11, currentLevel = 1, lolipops = 24, challenge = (JObject)GsServer.State.weeklyChallenge.DeepClone()
         });
@@ -336,7 +336,7 @@ public class ProgressTests
     [Fact]
     public void DistanceFillsTheLevelBarAndALevelUpIsSaved()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Assert.Equal("1", Boot.Label("UI/Panels/MainMenu/lvlLabel"));
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(1f);
@@ -363,7 +363,7 @@ public class ProgressTests
     [Fact]
     public void EachLevelNeedsItsDistance()
     {
-        ToMenu();
+        Boot.ToMainMenu();
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(1f);
         Boot.Tap("LevelUpManager", "PushDistance", LevelLeft().ToString());
@@ -387,14 +387,14 @@ public class ProgressTests
     [Fact]
     public void ARealRunCountsForTheLevelTheMissionsAndTheAchievements()
     {
-        ToMenu(() => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
-        Balance(100, 0, 0, 0);
+        Boot.ToMainMenu(s => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
+        Boot.Balance(100, 0, 0, 0);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
-        Assert.True(RunUntil(() => MissionManager.Instance.GetCurrentMissionStatus().amounts[0] >= 5, 60f));
+        Assert.True(Boot.RunUntil(() => MissionManager.Instance.GetCurrentMissionStatus().amounts[0] >= 5, 60f));
         Assert.True(LevelLeft() < 300);
 
-        Balance(0, 100, 0, 0);
-        Assert.True(RunUntil(() => Boot.Screen().Contains("popups: Revive")), "no death");
+        Boot.Balance(0, 100, 0, 0);
+        Assert.True(Boot.RunUntil(() => Boot.Screen().Contains("popups: Revive")), "no death");
         Engine.Run(0.5f);
         Boot.Tap("RevivePopup", "OnBtnCancelRevive");
         Engine.Run(3.5f);
@@ -410,39 +410,6 @@ public class ProgressTests
         Engine.Run(0.5f);
         Assert.Equal("1 / 1", Boot.Label(Achievements + "Ach_RunXTimes/body/progress"));
         Boot.NoExceptions();
-    }
-
-    // The weights of every progression set (coins, easy, medium, hard obstacles).
-    private static void Balance(int coins, int easy, int medium, int hard)
-    {
-        foreach (ProgressionSet set in UnityEngine.Object.FindObjectOfType<InteractiveManager>().gameProgression)
-        {
-            set.balance = new ObstacleBalanceData { coins = coins, easy = easy, medium = medium, hard = hard };
-        }
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 40f)
-    {
-        for (float t = 0f; t < seconds && !done(); t += 0.1f)
-        {
-            Engine.Run(0.1f);
-        }
-        return done();
-    }
-
-    // A new player reaches the main menu (arrange runs first, before the server login).
-    private static void ToMenu(Action arrange = null)
-    {
-        Boot.Start();
-        arrange?.Invoke();
-        Engine.Run(6f);
-        Player.Commands.Type("Tester");
-        Boot.Tap("SetNamePopup", "OnClick");
-        Engine.Run(5f);
-        Boot.Tap("DailyBonusPopup", "OnButtonClose");
-        Boot.Tap("ChangeLogPopup", "Close");
-        Engine.Run(1f);
-        Assert.Contains("panel: MainMenu", Boot.Screen());
     }
 
     private static void OpenAwards()

@@ -15,50 +15,13 @@ public class RunTests
     private static InteractiveManager Interactive => UnityEngine.Object.FindObjectOfType<InteractiveManager>();
 
     // A returning player (the tutorial done) at the main menu.
-    private static void ToMenu(Action<PlayerState> account = null)
-    {
-        Boot.Start();
-        PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
-        account?.Invoke(GsServer.State.player);
-        Engine.Run(6f);
-        Commands.Type("Tester");
-        Boot.Tap("SetNamePopup", "OnClick");
-        Engine.Run(5f);
-        Boot.Tap("DailyBonusPopup", "OnButtonClose");
-        if (UnityEngine.Object.FindObjectOfType<ChangeLogPopup>())
-        {
-            Boot.Tap("ChangeLogPopup", "Close");
-        }
-        Engine.Run(1f);
-        Assert.Contains("panel: MainMenu", Boot.Screen());
-    }
+    private static void ToMenu(Action<PlayerState> account = null) => Boot.ToMainMenu(s => account?.Invoke(s.player), true);
 
-    // The weights of every progression set: coins, easy, medium, hard.
-    private static void Balance(int coins, int easy, int medium, int hard)
-    {
-        foreach (ProgressionSet set in Interactive.gameProgression)
-        {
-            set.balance = new ObstacleBalanceData { coins = coins, easy = easy, medium = medium, hard = hard };
-        }
-    }
 
     private static void Play(float seconds = 0f)
     {
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(seconds);
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 40f)
-    {
-        for (float t = 0f; t < seconds; t += 0.1f)
-        {
-            if (done())
-            {
-                return true;
-            }
-            Engine.Run(0.1f);
-        }
-        return done();
     }
 
     private static string InGame(string label) => Boot.Label("UI/Panels/InGame/" + label);
@@ -67,7 +30,7 @@ public class RunTests
 
     private static void DieAndSeeRevive()
     {
-        Assert.True(RunUntil(() => Boot.Screen().Contains("popups: Revive")), "no death");
+        Assert.True(Boot.RunUntil(() => Boot.Screen().Contains("popups: Revive")), "no death");
         Engine.Run(0.5f);
     }
 
@@ -128,7 +91,7 @@ public class RunTests
     public void TheTrackPlacesRolledBlocksAheadKeepsFourAndRecyclesTheOldest()
     {
         ToMenu();
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play(7f);
         InteractiveBlock[] placed = Interactive.used.ToArray();
         Assert.Equal(4, placed.Length);
@@ -138,7 +101,7 @@ public class RunTests
 
         // The fifth block sends the oldest back to its pool (hidden, beside the track), from which
         // the roll may take it again at once for the new spot.
-        Assert.True(RunUntil(() => Interactive.used[0] != placed[0], 5f));
+        Assert.True(Boot.RunUntil(() => Interactive.used[0] != placed[0], 5f));
         Assert.Equal(new[] { placed[1], placed[2], placed[3] }, Interactive.used.Take(3));
         Assert.Equal(4, Interactive.used.Count);
         Assert.Equal(190f, Interactive.used[3].transform.position.z, 1f);
@@ -150,7 +113,7 @@ public class RunTests
     public void ProgressionRaisesSpeedSpacingAndTheBalanceSet()
     {
         ToMenu();
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play(2f);
         Assert.Equal("Start", Interactive.currentBalance.name);
         float z = PlayerT.position.z;
@@ -178,9 +141,9 @@ public class RunTests
     public void TouchingCoinsAddsThemToTheRunAndTheCoinsMission()
     {
         ToMenu();
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play();
-        Assert.True(RunUntil(() => InGame("coinsLabel") != "0"));
+        Assert.True(Boot.RunUntil(() => InGame("coinsLabel") != "0"));
         Engine.Run(1f);
         int coins = int.Parse(InGame("coinsLabel"));
         Assert.Equal(coins, MissionManager.Instance.GetCurrentMissionStatus().amounts[0]);
@@ -192,18 +155,18 @@ public class RunTests
     public void PermanentDoubleCoinsAndTheMagnetEachDoubleACoinAndTheMagnetPullsCoinsIn()
     {
         ToMenu(p => p.goods["item_double_coins"] = 1);
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play();
         // A line of eight coins in a lane neither character runs in (x 0 or 5 or -5): the magnet
         // pulls every one of them in, each worth 2 x 2.
         Func<InteractiveBlock, bool> offLane = b => Math.Abs(Math.Abs(b.GetComponentInChildren<InteractivePlaceHolder>().transform.localPosition.x) - 2.5f) > 1f;
-        Assert.True(RunUntil(() => Interactive.used.Any(offLane)));
+        Assert.True(Boot.RunUntil(() => Interactive.used.Any(offLane)));
         InteractiveBlock block = Interactive.used.First(offLane);
         Coin[] line = block.GetComponentsInChildren<Coin>();
-        RunUntil(() => PlayerT.position.z > block.transform.position.z - 10f);
+        Boot.RunUntil(() => PlayerT.position.z > block.transform.position.z - 10f);
         int before = int.Parse(InGame("coinsLabel"));
         Fasade.Instance.powerupManager.ActivatePowerup(PowerupType.Magnet);
-        RunUntil(() => PlayerT.position.z > block.transform.position.z + 16f);
+        Boot.RunUntil(() => PlayerT.position.z > block.transform.position.z + 16f);
         Assert.Equal(8, line.Length);
         Assert.All(line, c => Assert.False(c.gameObject.activeSelf));
         int coins = int.Parse(InGame("coinsLabel"));
@@ -216,9 +179,9 @@ public class RunTests
     public void AnObstacleKillsAndTheRevivePopupOpensAfterTheKillAnimation()
     {
         ToMenu();
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play();
-        Assert.True(RunUntil(() => Boot.Screen().Contains("panel: Empty")));
+        Assert.True(Boot.RunUntil(() => Boot.Screen().Contains("panel: Empty")));
         float z = PlayerT.position.z;
         PlayerAnimationController animation = GameScene.PlayerObject.GetComponent<PlayerAnimationController>();
         Engine.Run(1f);
@@ -237,11 +200,11 @@ public class RunTests
     public void AShieldAbsorbsOneHitAndASpeedBoostDestroysObstacles()
     {
         ToMenu();
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play(1.5f);
         Boot.Tap("ShieldController", "OnButtonUseShield");
         Assert.True(ShieldController.Instance.isActivated);
-        Assert.True(RunUntil(() => !ShieldController.Instance.isActivated, 19f));
+        Assert.True(Boot.RunUntil(() => !ShieldController.Instance.isActivated, 19f));
         Assert.Contains("panel: InGame", Boot.Screen());
         Assert.Equal(1, GsServer.State.player.goods["_ENERGY_DRINK"]);
 
@@ -258,7 +221,7 @@ public class RunTests
     public void ReviveByTokensCostsTheServerTokensAndDoublesThePrice()
     {
         ToMenu();
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play();
         DieAndSeeRevive();
         Boot.Tap("RevivePopup", "OnBtnRevive");
@@ -279,7 +242,7 @@ public class RunTests
     public void ReviveByVideoIsOfferedThreeTimesARun()
     {
         ToMenu();
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play();
         for (int i = 0; i < 3; i++)
         {
@@ -300,7 +263,7 @@ public class RunTests
     public void WithoutEnoughTokensReviveGivesATooltipAndTheBarRunsOut()
     {
         ToMenu(p => p.tokens = 0);
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play();
         DieAndSeeRevive();
         Boot.Tap("RevivePopup", "OnBtnRevive");
@@ -315,7 +278,7 @@ public class RunTests
     public void DecliningReviveOpensTheRunsMysteryBoxesThenTheResult()
     {
         ToMenu();
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play(1f);
         Fasade.Instance.sesionStats.OnMysteryBoxCollected();
         DieAndSeeRevive();
@@ -340,11 +303,11 @@ public class RunTests
             p.goods["_BUDDY_03"] = 1;
             PlayerPrefs.SetString("SKIN_SLOT_0", "_BUDDY_03");
         });
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play();
         UI_Panel_InGame inGame = GameScene.Canvas.GetComponentInChildren<UI_Panel_InGame>(true);
-        Assert.True(RunUntil(() => int.Parse(inGame.coinsLabel.text) >= 10, 60f));
-        Balance(0, 100, 0, 0);
+        Assert.True(Boot.RunUntil(() => int.Parse(inGame.coinsLabel.text) >= 10, 60f));
+        Boot.Balance(0, 100, 0, 0);
         DieAndSeeRevive();
         int coins = int.Parse(inGame.coinsLabel.text), bonus = coins / 10;
         Boot.Tap("RevivePopup", "OnBtnCancelRevive");
@@ -373,7 +336,7 @@ public class RunTests
         ToMenu();
         PlayerPrefs.SetInt("admob_totalSessions", 3);
         PlayerPrefs.SetInt("admob_localSesions", 1);
-        Balance(0, 100, 0, 0);
+        Boot.Balance(0, 100, 0, 0);
         Play(1f);
         Boot.Tap("UI_Panel_InGame", "OnButtonPause");
         Engine.Run(0.5f);
@@ -397,7 +360,7 @@ public class RunTests
     public void PauseStopsTheRunResumeCountsDownAndMenuEndsIt()
     {
         ToMenu();
-        Balance(100, 0, 0, 0);
+        Boot.Balance(100, 0, 0, 0);
         Play(2f);
         Boot.Tap("UI_Panel_InGame", "OnButtonPause");
         Engine.Run(1f);

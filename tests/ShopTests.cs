@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using GameSparks.StandIn;
-using Player;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -310,13 +309,13 @@ public class ShopTests
             PlayerPrefs.SetString("SKIN_SLOT_0", "_BUDDY_03");
             PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
         });
-        Balance(100, 0);
+        Boot.Balance(100, 0);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         for (int i = 0; i < 400 && int.Parse(Boot.Label("UI/Panels/InGame/coinsLabel") ?? "0") < 20; i++)
         {
             Engine.Run(0.1f);
         }
-        Balance(0, 100);
+        Boot.Balance(0, 100);
         for (int i = 0; i < 400 && UnityEngine.Object.FindObjectOfType<RevivePopup>() == null; i++)
         {
             Engine.Run(0.1f);
@@ -368,9 +367,7 @@ public class ShopTests
     [Fact]
     public void TheMysteryBoxPopupOpensClaimsAndDoublesByVideo()
     {
-        Boot.Start();
-        GsServer.State.mysteryBoxRewards.RemoveAll(b => b.price_code != "_TOKEN");
-        ToMenu(null);
+        Boot.ToMainMenu(s => s.mysteryBoxRewards.RemoveAll(b => b.price_code != "_TOKEN"));
         OpenShop("items");
         const string popup = "Managers/PopupManager/MysteryBoxPopup(Clone)/";
 
@@ -428,28 +425,7 @@ public class ShopTests
     }
 
     // The boot as Boot.ToMainMenu, with the server's player arranged before the login.
-    private static void ToMenu(Action<PlayerState> arrange)
-    {
-        if (arrange != null)
-        {
-            Boot.Start();
-            arrange(GsServer.State.player);
-        }
-        Engine.Run(6f);
-        Commands.Type("Tester");
-        Boot.Tap("SetNamePopup", "OnClick");
-        Engine.Run(5f);
-        Boot.Tap("DailyBonusPopup", "OnButtonClose");
-        Engine.Run(1f);
-    }
-
-    private static void Balance(int coins, int easy)
-    {
-        foreach (ProgressionSet set in UnityEngine.Object.FindObjectOfType<InteractiveManager>().gameProgression)
-        {
-            set.balance = new ObstacleBalanceData { coins = coins, easy = easy };
-        }
-    }
+    private static void ToMenu(Action<PlayerState> arrange) => Boot.ToMainMenu(s => arrange(s.player));
 
     private static void OpenShop(string tab)
     {

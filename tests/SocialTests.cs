@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using GameSparks.Core;
 using GameSparks.StandIn;
-using Player;
 using UnityEngine;
 using Xunit;
 
@@ -293,24 +291,8 @@ public class SocialTests
     }
 
     // A player who finished the tutorial, at the main menu; `arrange` sets the server up first.
-    private static void ToMenu(Action<ServerState> arrange = null)
-    {
-        foreach (FieldInfo field in typeof(GlobalMessenger).GetFields())
-        {
-            field.SetValue(null, null);
-        }
-        Boot.Start();
-        PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
-        arrange?.Invoke(GsServer.State);
-        Engine.Run(6f);
-        Commands.Type("Tester");
-        Boot.Tap("SetNamePopup", "OnClick");
-        Engine.Run(5f);
-        Boot.Tap("DailyBonusPopup", "OnButtonClose");
-        Boot.Tap("ChangeLogPopup", "Close");
-        Engine.Run(1f);
-        Assert.Contains("panel: MainMenu", Boot.Screen());
-    }
+    private static void ToMenu(Action<ServerState> arrange = null) => Boot.ToMainMenu(arrange, true);
+
 
     private static void Connect()
     {
@@ -349,24 +331,8 @@ public class SocialTests
         }, 90f, false));
     }
 
-    // Runs the frame loop until `done`; a death is revived with tokens unless told otherwise.
-    private static bool RunUntil(Func<bool> done, float seconds, bool revive = true)
-    {
-        for (float t = 0f; t < seconds; t += 0.1f)
-        {
-            if (done())
-            {
-                return true;
-            }
-            RevivePopup popup = UnityEngine.Object.FindObjectOfType<RevivePopup>();
-            if (revive && popup != null)
-            {
-                popup.OnBtnRevive();
-            }
-            Engine.Run(0.1f);
-        }
-        return done();
-    }
+    private static bool RunUntil(Func<bool> done, float seconds, bool revive = true) => Boot.RunUntil(done, seconds, revive);
+
 
     // The values of one label over a list's rows, in order: the rows' paths start with `rows`.
     private static string[] Column(string rows, string label)

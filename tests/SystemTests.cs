@@ -17,7 +17,7 @@ public class SystemTests
     [Fact]
     public void MuteAndQualityAreSavedAndComeBackAfterAReload()
     {
-        Menu();
+        Boot.ToMainMenu();
         Settings();
         Assert.Equal("Sound: on", Boot.Label("UI/Panels/Settings/soundBtn/label"));
         Assert.Equal("Quality: High", Boot.Label("UI/Panels/Settings/qualityLabel"));
@@ -50,7 +50,7 @@ public class SystemTests
     [Fact]
     public void ALanguageSwitchChangesTheLabelsAndAnUnknownOneChangesNothing()
     {
-        Menu();
+        Boot.ToMainMenu();
         Assert.Equal("Play", Boot.Label("UI/Panels/MainMenu/playLabel"));
         Assert.Null(Boot.Label("UI/Panels/MainMenu/polishGroupBtn/label"));
 
@@ -74,7 +74,7 @@ public class SystemTests
     [Fact]
     public void SettingsReplaysTheTutorialAndOpensItsLinks()
     {
-        Menu();
+        Boot.ToMainMenu();
         FinishTutorial();
         Assert.DoesNotContain("Swipe left or right to turn", Boot.Screen());
 
@@ -101,7 +101,7 @@ public class SystemTests
     [Fact]
     public void EscapeOnTheMenuAsksToQuitOnceTheTutorialIsDone()
     {
-        Menu();
+        Boot.ToMainMenu();
         Key("Escape");
         Assert.Contains("popups: \n", Boot.Screen());
 
@@ -122,7 +122,7 @@ public class SystemTests
     [Fact]
     public void RateUsComesAfterEnoughRunsAndNeverAgainOnceRated()
     {
-        Menu();
+        Boot.ToMainMenu();
         // The 26th end of a run (the boot counts as one) shows an interstitial instead.
         EndRuns(25);
         Assert.DoesNotContain("RateUs", Boot.Screen());
@@ -145,7 +145,7 @@ public class SystemTests
     [Fact]
     public void MoreGamesListsThisPlatformsGamesAndOpensTheirStorePages()
     {
-        Menu();
+        Boot.ToMainMenu();
         Boot.Tap("UI_Panel_MainMenu", "OnButtonMoreGames");
         Engine.Run(1f);
         UI_MoreGamesButton[] buttons = Object.FindObjectsOfType<UI_MoreGamesButton>();
@@ -162,7 +162,7 @@ public class SystemTests
     [Fact]
     public void TheFacebookGroupOpensOnlyInPolish()
     {
-        Menu();
+        Boot.ToMainMenu();
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPolishGroup");
         Engine.Run(1f);
         Boot.Tap("FacebookGroupPopup", "OnButtonOpenUrl");
@@ -208,7 +208,7 @@ public class SystemTests
     [Fact]
     public void TheBannerHidesDuringARunAndComesBackAfter()
     {
-        Menu();
+        Boot.ToMainMenu();
         BannerView banner = AdsStandIn.Banners.Single();
         Assert.True(banner.Visible);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
@@ -225,7 +225,7 @@ public class SystemTests
     [Fact]
     public void AnInterstitialFollowsEveryOtherRunAfterTheFirstFew()
     {
-        Menu();
+        Boot.ToMainMenu();
         EndRuns(4);
         Assert.DoesNotContain(AdsStandIn.Shown, s => s.StartsWith("Interstitial"));
         EndRuns(1);
@@ -240,7 +240,7 @@ public class SystemTests
     [Fact]
     public void ARewardedVideoFromTheMenuGivesTheDiamondBonus()
     {
-        Menu();
+        Boot.ToMainMenu();
         long tokens = GsServer.State.player.tokens;
         Boot.Tap("UI_Panel_MainMenu", "OnButtonShowRewardedVideo");
         Engine.Run(1f);
@@ -264,7 +264,7 @@ public class SystemTests
     [Fact]
     public void TheNotificationManagerKeepsOnlyTheLatestNotification()
     {
-        Menu();
+        Boot.ToMainMenu();
         NotificationManager.SetLocalNotiffication(TimeSpan.FromHours(8), "Come back", "Your bonus waits");
         NotificationManager.SetLocalNotiffication(TimeSpan.FromHours(24), "Daily word", "A new word is here");
         string pending = Assets.SimpleAndroidNotifications.NotificationManager.Pending.Single();
@@ -278,7 +278,7 @@ public class SystemTests
     [Fact]
     public void RemoteDataStartsFromItsDefaultsAndRereadsWhenRemoteSettingsUpdate()
     {
-        Menu();
+        Boot.ToMainMenu();
         Settings();
         Assert.Equal("DF-01", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
         Assert.Equal(3, RemoteData.MAX_VDO_REVIVES);
@@ -300,7 +300,7 @@ public class SystemTests
     [Fact]
     public void TheMenuPlaysTheNextPromoVideoAndATapOpensItsStore()
     {
-        Menu();
+        Boot.ToMainMenu();
         VideoPlayer video = Object.FindObjectOfType<VideoPlayer>();
         Assert.Equal(new[] { "skyhopper_promo", "wordfarm_promo", "skyhopper_promo" }, Enumerable.Range(0, 3).Select(i =>
         {
@@ -319,7 +319,7 @@ public class SystemTests
     [Fact]
     public void TheBalanceSimulationPlaysItsRunsAndLogsTheAverages()
     {
-        Menu();
+        Boot.ToMainMenu();
         FinishTutorial();
         Assert.Null(Boot.Label("UI/Panels/MainMenu/startSimulationBtn/label"));
         StringWriter log = new StringWriter();
@@ -355,7 +355,7 @@ public class SystemTests
     [Fact]
     public void AShortTripAwayKeepsTheGameAsItWas()
     {
-        Menu();
+        Boot.ToMainMenu();
         GameData data = GameData.Instance;
         Engine.ApplicationPause(true);
         Engine.Run(2f);
@@ -370,7 +370,7 @@ public class SystemTests
     [Fact]
     public void TheDebugOverlayTogglesTheCanvasAndStartsARun()
     {
-        Menu();
+        Boot.ToMainMenu();
         Canvas canvas = GameObject.Find("UI").GetComponent<Canvas>();
         Click(Screen.width / 2, 10);
         Assert.True(canvas.enabled);
@@ -388,7 +388,7 @@ public class SystemTests
     [Fact]
     public void SoundsPlayStopAndFadeByType()
     {
-        Menu();
+        Boot.ToMainMenu();
         SoundManager sound = SoundManager.Instance;
         AudioSource menuMusic = sound.mainMusicClips.Single(m => m.type == Sfx_MainMusic.Menu).source;
         AudioSource gameMusic = sound.mainMusicClips.Single(m => m.type == Sfx_MainMusic.GameMusic).source;
@@ -439,7 +439,7 @@ public class SystemTests
     [Fact]
     public void TheTownAmbienceComesBackAfterARevive()
     {
-        Menu();
+        Boot.ToMainMenu();
         AudioSource town = SoundManager.Instance.sfxAmbients.Single(a => a.type == Sfx_Ambient.Town).source;
         Assert.True(town.isPlaying);
         GamePlayManager game = Fasade.Instance.gamePlayManager;
@@ -453,16 +453,6 @@ public class SystemTests
         Engine.Run(2.5f);
         Assert.True(town.isPlaying);
         Assert.Equal(0.5f, town.volume);
-    }
-
-    private static void Menu()
-    {
-        Boot.ToMainMenu();
-        if (Object.FindObjectOfType<ChangeLogPopup>() != null)
-        {
-            Boot.Tap("ChangeLogPopup", "Close");
-            Engine.Run(1f);
-        }
     }
 
     private static void Settings()
