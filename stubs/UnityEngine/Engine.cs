@@ -76,9 +76,13 @@ namespace UnityEngine
             {
                 Guard(action);
             }
-            foreach (MonoBehaviour mb in ActiveBehaviours<MonoBehaviour>())
+            // The scripts active at the frame's start take part in its phases, as in Unity, where
+            // what starts during a frame runs its first Update in the next one.
+            List<Component> active = ActiveBehaviours<Component>();
+            List<MonoBehaviour> behaviours = active.OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour mb in behaviours)
             {
-                if (!mb.started && mb.isActiveAndEnabled)
+                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled)
                 {
                     mb.started = true;
                     object result = Messages.Call(mb, "Start", null, false);
@@ -90,20 +94,20 @@ namespace UnityEngine
             }
             if (Time.timeScale > 0f)
             {
-                SendToAll("FixedUpdate");
-                Physics.Step();
+                SendToAll(behaviours, "FixedUpdate");
+                Physics.Step(active.OfType<Collider>());
             }
-            SendToAll("Update");
+            SendToAll(behaviours, "Update");
             Coroutines.Tick(false);
             Invokes.Tick();
-            foreach (Animator animator in ActiveBehaviours<Animator>())
+            foreach (Animator animator in active.OfType<Animator>())
             {
                 animator.Tick();
             }
-            SendToAll("LateUpdate");
+            SendToAll(behaviours, "LateUpdate");
             LoadPendingScenes();
             GUI.BeginFrame();
-            SendToAll("OnGUI");
+            SendToAll(behaviours, "OnGUI");
             Coroutines.Tick(true);
             ProcessDestroyQueue();
             Input.EndFrame();
@@ -396,11 +400,11 @@ namespace UnityEngine
             return result;
         }
 
-        private static void SendToAll(string message)
+        private static void SendToAll(List<MonoBehaviour> behaviours, string message)
         {
-            foreach (MonoBehaviour mb in ActiveBehaviours<MonoBehaviour>())
+            foreach (MonoBehaviour mb in behaviours)
             {
-                if (mb.isActiveAndEnabled && (message == "OnGUI" || mb.started))
+                if (Messages.Find(mb.GetType(), message).Length > 0 && !mb.destroyed && (message == "OnGUI" || mb.started) && mb.isActiveAndEnabled)
                 {
                     Messages.Send(mb, message, null);
                 }
