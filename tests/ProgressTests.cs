@@ -79,7 +79,7 @@ public class ProgressTests
     [Fact]
     public void PerGameMissionsResetAfterARunAndOthersKeepTheirCount()
     {
-        Boot.ToMainMenu(s => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 4, amounts = new[] { 0, 2, 0 } });
+        Boot.ToMainMenu(s => s.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 4, amounts = new[] { 0, 2, 0 } });
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(1f);
         Boot.Tap("SesionStats", "AddCoins", "40");
@@ -100,7 +100,7 @@ public class ProgressTests
     [Fact]
     public void AfterTheLastSetTheListHasNoMissions()
     {
-        Boot.ToMainMenu(s => GsServer.State.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 5, amounts = new[] { 5000, 10, 0 } });
+        Boot.ToMainMenu(s => s.player.missionStatus = new GameSparks.StandIn.MissionStatus { missionID = 5, amounts = new[] { 5000, 10, 0 } });
         Boot.Tap("SesionStats", "AddScore", "50000");
         Engine.Run(0.5f);
 
@@ -149,7 +149,7 @@ public class ProgressTests
     [Fact]
     public void AchievementProgressStopsAtTheGoalAndTheLastLevelShowsDone()
     {
-        Boot.ToMainMenu(s => GsServer.State.player.achievements =
+        Boot.ToMainMenu(s => s.player.achievements =
             "{\"userAchievementData\":[{\"id\":1,\"lvl\":1,\"value\":4},{\"id\":0,\"lvl\":3,\"value\":20}]}");
         Boot.Tap("SesionStats", "OnLolipopCollected", "3");
         Engine.Run(0.5f);
@@ -199,7 +199,7 @@ public class ProgressTests
     [Fact]
     public void TheCountdownEndsWithTheNextDayToClaim()
     {
-        Boot.ToMainMenu(s => GsServer.State.clock = "2024-03-13T23:59:30Z");
+        Boot.ToMainMenu(s => s.clock = "2024-03-13T23:59:30Z");
         Boot.Tap("UI_Panel_MainMenu", "OnButtonBonus");
         Engine.Run(1f);
         Assert.Equal("Close", Boot.Label(Bonus + "buttonLabel"));
@@ -239,7 +239,7 @@ public class ProgressTests
     [Fact]
     public void TheDailyWordPopupShowsTheLettersThenTheTimeToTheNextWord()
     {
-        Boot.ToMainMenu(s => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
+        Boot.ToMainMenu(tutorialDone: true);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonDaillyChallenge");
         Engine.Run(1f);
         Assert.Equal(5, Boot.Screen().Split("/enabled/Letter(Clone)/label: ").Length - 1);
@@ -311,7 +311,7 @@ public class ProgressTests
     [Fact]
     public void AnItemPrizeFillsTheInventoryAndTheFinishedChallengeTakesNoMoreLollipops()
     {
-        Boot.ToMainMenu(s => GsServer.State.player.weeklyChallenge = new GameSparks.StandIn.WeeklyChallenge
+        Boot.ToMainMenu(s => s.player.weeklyChallenge = new GameSparks.StandIn.WeeklyChallenge
         {
             weekID = 11, currentLevel = 1, lolipops = 24, challenge = (JObject)GsServer.State.weeklyChallenge.DeepClone()
         });
@@ -387,7 +387,7 @@ public class ProgressTests
     [Fact]
     public void ARealRunCountsForTheLevelTheMissionsAndTheAchievements()
     {
-        Boot.ToMainMenu(s => PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0));
+        Boot.ToMainMenu(tutorialDone: true);
         Boot.Balance(100, 0, 0, 0);
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Assert.True(Boot.RunUntil(() => MissionManager.Instance.GetCurrentMissionStatus().amounts[0] >= 5, 60f));
