@@ -1,8 +1,8 @@
 /*
  * Achievement progress. The goals come from the data asset; the player's progress
  * (currentAchievements) comes from the server as JSON and goes back to it after every change
- * through GsController.UpdateAchievements. Progress is added (or set) up to the goal of the
- * current level; reaching the goal makes the achievement claimable, and claiming pays
+ * through GsController.UpdateAchievements. Progress is one count over all levels, added (or set)
+ * up to the last level's goal; reaching the current goal makes the achievement claimable, and claiming pays
  * ConstData.ACHIEVEMENT_REWARDS[lvl] through the server and moves to the next level.
  */
 using System;
@@ -51,7 +51,7 @@ public class AchievementManager : MSingleton<AchievementManager>
 
         int goal = achievement.goals[userData.lvl];
         bool wasReady = userData.value >= goal;
-        int newValue = Mathf.Clamp(absolute ? value : userData.value + value, 0, goal);
+        int newValue = Mathf.Clamp(absolute ? value : userData.value + value, 0, achievement.goals[achievement.goals.Length - 1]);
 
         if (newValue == userData.value)
         {

@@ -117,7 +117,7 @@ public class ProgressTests
     public void AnAchievementShowsItsBadgeAndIsClaimedThroughTheServer()
     {
         Boot.ToMainMenu();
-        Boot.Tap("SesionStats", "OnLolipopCollected", "1");
+        Boot.Tap("SesionStats", "OnLolipopCollected", "2");
         Engine.Run(0.5f);
         OpenAwards();
         Assert.Equal("!", Boot.Label("UI/Panels/Awards/achievementsCounter/label"));
@@ -136,18 +136,18 @@ public class ProgressTests
         Engine.Run(0.5f);
         Assert.Equal(54, GsServer.State.player.tokens);
         Assert.Equal("54", Boot.Label("UI/TopBar/tokensLabel"));
-        Assert.Contains("{\"id\":1,\"lvl\":1,\"value\":1}", GsServer.State.player.achievements);
-        Assert.Equal("1 / 5", Boot.Label(Achievements + "Ach_CollectLolipops/body/progress"));
+        Assert.Contains("{\"id\":1,\"lvl\":1,\"value\":2}", GsServer.State.player.achievements);
+        Assert.Equal("2 / 5", Boot.Label(Achievements + "Ach_CollectLolipops/body/progress"));
         Assert.Equal("8", Boot.Label(Achievements + "Ach_CollectLolipops/body/reward/award"));
         Assert.Equal("*", Boot.Label(Achievements + "Ach_CollectLolipops/body/star1"));
         Assert.Null(Boot.Label(Achievements + "Ach_CollectLolipops/body/btnClaim/label"));
         Boot.NoExceptions();
     }
 
-    // Progress stops at the goal; an absolute count (owned skins) replaces it; after the third
-    // level the entry shows only its title.
+    // Progress counts past the current goal up to the last one, the entry shows it up to the goal;
+    // an absolute count (owned skins) replaces it; after the third level the entry shows only its title.
     [Fact]
-    public void AchievementProgressStopsAtTheGoalAndTheLastLevelShowsDone()
+    public void AchievementProgressIsShownUpToTheGoalAndTheLastLevelShowsDone()
     {
         Boot.ToMainMenu(s => s.player.achievements =
             "{\"userAchievementData\":[{\"id\":1,\"lvl\":1,\"value\":4},{\"id\":0,\"lvl\":3,\"value\":20}]}");
@@ -158,6 +158,7 @@ public class ProgressTests
         Engine.Run(0.5f);
 
         Assert.Equal("5 / 5", Boot.Label(Achievements + "Ach_CollectLolipops/body/progress"));
+        Assert.Contains("{\"id\":1,\"lvl\":1,\"value\":7}", GsServer.State.player.achievements);
         Assert.Equal("2 / 3", Boot.Label(Achievements + "Ach_UnlockSkins/body/progress"));
         Assert.Equal("Play games", Boot.Label(Achievements + "Ach_RunXTimes/unlocked/titleUnlocked"));
         Assert.Null(Boot.Label(Achievements + "Ach_RunXTimes/body/progress"));
