@@ -38,7 +38,7 @@ namespace Player
 
         public static void AddPopups(List<BasePopup> list)
         {
-            list.Add(Popups.Popup<RevivePopup>(PopupType.Revive));
+            list.Add(Popups.Popup<RevivePopup>(PopupType.Revive, p => p.adsReviveBtn = Build.Label("adsReviveBtn", p.transform, "Watch video").gameObject));
         }
     }
 }

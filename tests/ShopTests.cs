@@ -1,6 +1,7 @@
 // Shop and skins (J26-J29): upgrades, items, mystery boxes, free items, in-app purchases, skins,
 // the mystery box popup; through the shop and skins panels as the player taps them.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameSparks.StandIn;
 using UnityEngine;
@@ -417,10 +418,8 @@ public class ShopTests
         Assert.InRange(groups[1], 140, 260);
         Assert.InRange(groups[2], 40, 160);
 
-        RemoteData remote = UnityEngine.Object.FindObjectOfType<RemoteData>();
-        remote.MB_REWARD_S_DEFAULT = -1;
-        remote.MB_REWARD_M_DEFAULT = 0;
-        RemoteSettings.ForceUpdate();
+        RemoteSettings.StandInFetch(new Dictionary<string, string> { { "MB_REWARD_S", "-1" }, { "MB_REWARD_M", "0" } });
+        Engine.Step();
         Assert.All(Enumerable.Range(0, 50).Select(i => data.GetRandomReward()), r => Assert.Equal(2, r.groupTag));
     }
 

@@ -1,6 +1,7 @@
 // Settings and system (J35-J44): settings, popups, ads, notification, remote settings,
 // cross-promotion, balance tool, coming back to the app, debug overlay and sound.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameSparks.StandIn;
@@ -276,24 +277,21 @@ public class SystemTests
 
     // J39
     [Fact]
-    public void RemoteDataStartsFromItsDefaultsAndRereadsWhenRemoteSettingsUpdate()
+    public void RemoteDataStartsFromItsDefaultsAndTakesFetchedRemoteValues()
     {
         Boot.ToMainMenu();
         Settings();
         Assert.Equal("DF-01", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
         Assert.Equal(3, RemoteData.MAX_VDO_REVIVES);
-        Assert.Equal(25, RemoteData.RATE_US_POPUP_RUN_COUNT);
 
-        // The stand-in holds no remote values, so an update gives each key its default again.
-        RemoteData data = Object.FindObjectOfType<RemoteData>();
-        data.REMOTE_SETTINGS_ID_DEFAULT = "DF-02";
-        data.MAX_VDO_REVIVES_DEFAULT = 5;
-        RemoteSettings.ForceUpdate();
+        // A key the service doesn't send keeps its default.
+        RemoteSettings.StandInFetch(new Dictionary<string, string> { { "REMOTE_SETTINGS_ID", "RS-07" }, { "MAX_VDO_REVIVES", "1" } });
         Boot.Tap("UI_Panel_Settings", "OnButtonBack");
         Engine.Run(1f);
         Settings();
-        Assert.Equal("DF-02", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
-        Assert.Equal(5, RemoteData.MAX_VDO_REVIVES);
+        Assert.Equal("RS-07", Boot.Label("UI/Panels/Settings/remoteSettingsIDLabel"));
+        Assert.Equal(1, RemoteData.MAX_VDO_REVIVES);
+        Assert.Equal(25, RemoteData.RATE_US_POPUP_RUN_COUNT);
     }
 
     // J40

@@ -3,6 +3,7 @@
 // ScriptableObject, Resources and the settings classes that only store what they are given.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -484,24 +485,42 @@ namespace UnityEngine
         }
     }
 
-    // No remote values reach the stand-in: every read returns the default it is given.
+    // The remote settings service: a plain key/value store, empty until a fetch (the start's
+    // --remote-settings option) fills it and raises Updated; a key it doesn't hold reads as the default.
     public static class RemoteSettings
     {
         public delegate void UpdatedEventHandler();
 
         public static event UpdatedEventHandler Updated;
 
-        public static int GetInt(string key) => 0;
-        public static int GetInt(string key, int defaultValue) => defaultValue;
-        public static float GetFloat(string key, float defaultValue) => defaultValue;
-        public static bool GetBool(string key, bool defaultValue) => defaultValue;
-        public static string GetString(string key) => "";
-        public static string GetString(string key, string defaultValue) => defaultValue;
-        public static bool HasKey(string key) => false;
+        private static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 
-        public static void ForceUpdate()
+        static RemoteSettings()
         {
-            Updated?.Invoke();
+            Engine.OnReset += () =>
+            {
+                _values.Clear();
+                Updated = null;
+            };
+        }
+
+        public static int GetInt(string key, int defaultValue) => HasKey(key) ? int.Parse(_values[key], CultureInfo.InvariantCulture) : defaultValue;
+        public static float GetFloat(string key, float defaultValue) => HasKey(key) ? float.Parse(_values[key], CultureInfo.InvariantCulture) : defaultValue;
+        public static bool GetBool(string key, bool defaultValue) => HasKey(key) ? bool.Parse(_values[key]) : defaultValue;
+        public static string GetString(string key, string defaultValue) => HasKey(key) ? _values[key] : defaultValue;
+        public static bool HasKey(string key) => _values.ContainsKey(key);
+
+        // Stand-in only: the service's answer to the fetch after the game starts, on the next frame.
+        public static void StandInFetch(IDictionary<string, string> values)
+        {
+            Engine.NextFrame(() =>
+            {
+                foreach (KeyValuePair<string, string> pair in values)
+                {
+                    _values[pair.Key] = pair.Value;
+                }
+                Updated?.Invoke();
+            });
         }
     }
 }
