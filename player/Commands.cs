@@ -1,5 +1,6 @@
 // The typed commands of the start, standing in for the touch screen and the scene's buttons:
-// wait, swipe, key, click, type, tap and screen (the renderer's stand-in).
+// wait, swipe, key, click, type, tap, screen (the renderer's stand-in), and leave and return (the
+// device's leaving the app and coming back).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -39,6 +40,12 @@ namespace Player
                     break;
                 case "screen":
                     Console.Write(Screen());
+                    break;
+                case "leave":
+                    Engine.ApplicationPause(true);
+                    break;
+                case "return":
+                    Engine.ApplicationPause(false);
                     break;
                 default:
                     throw new ArgumentException("unknown command " + words[0]);
@@ -122,7 +129,8 @@ namespace Player
             text.AppendLine("popups: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BasePopup>().Select(p => p.Type.ToString())));
             foreach (Text label in UnityEngine.Object.FindObjectsOfType<Text>())
             {
-                if (label.enabled && label.text.Length > 0)
+                Canvas canvas = label.gameObject.GetComponentInParent<Canvas>();
+                if (label.enabled && label.text.Length > 0 && (canvas == null || canvas.enabled))
                 {
                     text.AppendLine("  " + Path(label.transform) + ": " + label.text.Replace("\n", " / "));
                 }

@@ -19,14 +19,18 @@ namespace Player
 
         public static void Build()
         {
+            // The roots' order: the UI first, so that its run-start handlers come before the
+            // effects' and it goes before the managers when the scene unloads; the managers before
+            // GamePlayManager, so that their Start (the promo video list) comes before the menu shows.
+            Canvas = Player.Build.Node("UI", null, typeof(Canvas));
             Camera = Player.Build.Node("Main Camera", null, typeof(Camera), typeof(CameraShake));
             Camera.tag = "MainCamera";
-            Player.Build.Node("GamePlayManager", null, typeof(GamePlayManager), typeof(Fasade));
-            GameObject player = PlayerRig.Build();
-            PlayerObject = player;
             Managers = Player.Build.Node("Managers", null, typeof(ShieldController), typeof(LevelUpManager), typeof(TutorialManager), typeof(SubwayController),
                 typeof(RocketWarningController), typeof(SwipeDetector), typeof(Cooldown), typeof(QualityManager), typeof(ChangeLogController),
                 typeof(PribeNex.CrossPromotionManager), typeof(MinimalizeTrigger), typeof(Lean.Touch.LeanTouch));
+            Player.Build.Node("GamePlayManager", null, typeof(GamePlayManager), typeof(Fasade));
+            GameObject player = PlayerRig.Build();
+            PlayerObject = player;
             GameObject track = Player.Build.Node("Track", null);
             InteractiveManager interactive = Player.Build.Add<InteractiveManager>("InteractiveManager", null);
             interactive.player = player.transform;
@@ -49,8 +53,7 @@ namespace Player
 
         private static void Ui()
         {
-            GameObject canvas = Player.Build.Node("UI", null, typeof(Canvas));
-            Canvas = canvas;
+            GameObject canvas = Canvas;
             Player.Build.Node("TopBar", canvas.transform, typeof(UiTopBar));
             GameObject panels = Player.Build.Node("Panels", canvas.transform);
             UI_GamePlayManager ui = panels.AddComponent<UI_GamePlayManager>();

@@ -36,8 +36,8 @@ namespace Player
         public static void RegisterResources()
         {
             // Blocks span z 0..20 (Track.cs); pickups sit in the lanes the characters start in.
-            Block("Collections/Powerups/Powerup", 2, InteractiveBlockType.Powerup, (b, n) => Holder(b, PlaceHolderType.Collectable_Item, n == 1 ? 2.5f : -2.5f, 0f, 10f));
-            Block("Collections/UniqueItems/UniqueItem", 2, InteractiveBlockType.UniqueItem, (b, n) => Holder(b, PlaceHolderType.UniqueItem, n == 1 ? 2.5f : -2.5f, 0f, 10f));
+            Block("Collections/Powerups/Powerup", 2, InteractiveBlockType.Powerup, (b, n) => Holder(b, PlaceHolderType.Collectable_Item, n == 1 ? PlayerRig.SlotX : -PlayerRig.SlotX, 0f, 10f));
+            Block("Collections/UniqueItems/UniqueItem", 2, InteractiveBlockType.UniqueItem, (b, n) => Holder(b, PlaceHolderType.UniqueItem, n == 1 ? PlayerRig.SlotX : -PlayerRig.SlotX, 0f, 10f));
             // Coins in the air, at the height the jet lifts the characters to.
             Block("Collections/JetPatterns/Jet", 6, InteractiveBlockType.JetPack, (b, n) =>
             {
@@ -144,7 +144,7 @@ namespace Player
 
         private static GameObject CollectableSlot()
         {
-            CollectableItem slot = Collider(Build.Node("CollectableItem", null, typeof(CollectableItem)), 2f, 2f, 2f).GetComponent<CollectableItem>();
+            CollectableItem slot = Collider(Build.Node("CollectableItem", null, typeof(CollectableItem)), 1.5f, 2f, 2f).GetComponent<CollectableItem>();
             Powerup powerup = Build.Add<Powerup>("Powerup", slot.transform);
             powerup.skins = Build.Many(5, i => Inactive(Build.Node(((PowerupType)i).ToString(), powerup.transform)));
             CollectableLetter letter = Build.Add<CollectableLetter>("Letter", slot.transform);
@@ -163,7 +163,7 @@ namespace Player
 
         private static GameObject UniqueItem()
         {
-            CollectableUniqueItem item = Collider(Build.Node("UniqueItem", null, typeof(CollectableUniqueItem)), 2f, 2f, 2f).GetComponent<CollectableUniqueItem>();
+            CollectableUniqueItem item = Collider(Build.Node("UniqueItem", null, typeof(CollectableUniqueItem)), 1.5f, 2f, 2f).GetComponent<CollectableUniqueItem>();
             item.sprite = Build.Add<SpriteRenderer>("sprite", item.transform);
             return item.gameObject;
         }
@@ -171,11 +171,11 @@ namespace Player
         // A launcher in its lane whose missile starts 100 units ahead, high, and comes down the lane.
         private static GameObject Rocket()
         {
-            Obstacle_Rocket rocket = Collider(Build.Node("Rocket", null, typeof(Obstacle_Rocket)), 2f, 3f, 2f).GetComponent<Obstacle_Rocket>();
+            Obstacle_Rocket rocket = Collider(Build.Node("Rocket", null, typeof(Obstacle_Rocket)), 1.5f, 3f, 2f).GetComponent<Obstacle_Rocket>();
             rocket.onDestroyFxSlot = rocket.transform;
             rocket.curve = AnimationCurve.Linear(0f, 10f, 1f, 0f);
             rocket.missle = Build.Node("Missle", rocket.transform).transform;
-            ObstacleRocketMissle body = Collider(Build.Node("Body", rocket.missle, typeof(ObstacleRocketMissle)), 2f, 2f, 3f).GetComponent<ObstacleRocketMissle>();
+            ObstacleRocketMissle body = Collider(Build.Node("Body", rocket.missle, typeof(ObstacleRocketMissle)), 1.5f, 2f, 3f).GetComponent<ObstacleRocketMissle>();
             body.main = rocket;
             body.onDestroyFxSlot = body.transform;
             rocket.missleInteractive = body;

@@ -2,15 +2,17 @@
 // two characters around the tube, their triggers and magnets, and the Activator and Deactivator
 // colliders that wake and retire the track ahead and behind.
 //
-// Lane geometry (shared with Track.cs and InRun.cs): the player runs along +Z at x = 0; the track's
-// lanes are x = -5, -2.5, 0, 2.5, 5. The rotator sits 10 units behind the player and turns round Y
-// by rotationAngles[i] = (i - 7) * 15 degrees (index 7 straight ahead; swipe right = +1). The two
-// characters ride on it 10 units ahead of it, slot 0 (trigger "B", playerId 0) at x = +2.5 and
-// slot 1 (trigger "A", playerId 1) at x = -2.5, so each turn moves them about one lane:
-//   index 6: B -0.2, A -5.0   index 7: B 2.5, A -2.5   index 8: B 5.0, A 0.2
-// (each also moves under 1 unit along z). A character's trigger is 1 wide, 2 high, 1 deep at
+// Lane geometry (shared with Track.cs and InRun.cs): the player runs along +Z at x = 0. The rotator
+// sits at the player's place and turns round Y by rotationAngles[i] = (i - 7) * 45 degrees
+// (index 7 straight ahead; swipe right = +1). The two characters ride on it at its middle, slot 0
+// (trigger "B", playerId 0) at x = +5 and slot 1 (trigger "A", playerId 1) at x = -5, so the pair
+// turns about its own middle: side by side (index 7, 3, 11 swapped), diagonal (even indices,
+// x = +-3.54) and one behind the other (1, 5, 9, 13; both at x = 0). The track's lanes are the x
+// that the characters reach: -5, -3.54, 0, 3.54, 5. A character's trigger is 1 wide, 2 high, 1 deep at
 // y = 0; a pickup or obstacle meets it when its collider, centred on a lane at y = 0, spans the
-// character's x. Each character carries a magnet capsule (radius 1.3, 9 while the magnet powerup
+// character's x; one-lane colliders are 1.5 wide, so the outer lanes, 1.46 apart, stay apart. Rockets
+// stand where Obstacle_Rocket indexes lanes (x = -5, -2.5, 0, 2.5, 5): one at +-2.5 meets +-3.54.
+// Each character carries a magnet capsule (radius 1.3, 9 while the magnet powerup
 // holds, PowerupMagnet.magnetColliders) that pulls coins to that character.
 using System.Linq;
 using UnityEngine;
@@ -19,7 +21,7 @@ namespace Player
 {
     public static class PlayerRig
     {
-        public const float SlotX = 2.5f;
+        public const float SlotX = 5f;
 
         public static GameObject Build()
         {
@@ -34,8 +36,11 @@ namespace Player
             StateMovement movement = player.GetComponent<StateMovement>();
             movement.stateID = "Movement";
             movement.playerSpeedRange = new Vector2(12f, 30f);
-            movement.rotationAngles = Enumerable.Range(0, 15).Select(i => (i - 7) * 15f).ToArray();
-            Transform rotator = Player.Build.Node("Rotator", player.transform).transform;
+            movement.rotationAngles = Enumerable.Range(0, 15).Select(i => (i - 7) * 45f).ToArray();
+            // The rotator stands 10 units behind its mount (StateMovement.ResetPlayerRotator), which
+            // is 10 ahead of the player, so the pair turns at the player's place.
+            Transform rotator = Player.Build.Node("Rotator", Player.Build.Node("RotatorMount", player.transform).transform).transform;
+            rotator.parent.localPosition = new Vector3(0f, 0f, 10f);
             rotator.localPosition = new Vector3(0f, 0f, -10f);
             movement.playerRotator = rotator;
 
@@ -47,7 +52,7 @@ namespace Player
             for (int slot = 0; slot < 2; slot++)
             {
                 Transform parent = Player.Build.Node("Slot" + slot, rotator).transform;
-                parent.localPosition = new Vector3(slot == 0 ? SlotX : -SlotX, 0f, 10f);
+                parent.localPosition = new Vector3(slot == 0 ? SlotX : -SlotX, 0f, 0f);
                 animation.orginalPatrents[slot] = parent;
                 animation.animators.Add(Player.Build.Animator(Player.Build.Node("Character" + slot, parent), "Idle", "Run", "Jet", "Killed"));
                 animation.shadowAnimators.Add(Player.Build.Animator(Player.Build.Node("Shadow" + slot, parent), "Hided", "Idle", "Run"));

@@ -44,6 +44,8 @@ namespace Player
             string line;
             while ((line = Console.ReadLine()) != null)
             {
+                // `type` takes the rest of the line as typed, spaces at the ends included.
+                string typed = line.TrimStart();
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
                 {
@@ -56,7 +58,7 @@ namespace Player
                 }
                 try
                 {
-                    Commands.Execute(line);
+                    Commands.Execute(typed.StartsWith("type ") ? typed : line);
                 }
                 catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
                 {

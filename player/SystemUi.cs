@@ -19,6 +19,8 @@ namespace Player
             Localized("playLabel", m, "__PLAY");
             Localized("shopLabel", m, "__SHOP");
             Localized("settingsLabel", m, "__SETTINGS");
+            menu.achievementsCounter = Build.Node("achievementsCounter", m);
+            menu.achievementsCounterLabel = Build.Label("label", menu.achievementsCounter.transform);
             menu.polishGroupBtn = Build.Node("polishGroupBtn", m);
             Build.Label("label", menu.polishGroupBtn.transform, "Facebook");
             VideoAd(m);

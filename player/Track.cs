@@ -2,7 +2,7 @@
 // obstacle sets here; powerups, jet patterns, tutorial and unique items in InRun), the placeholder
 // prefabs it fills them with, its progression sets, the run's InputUnblocker and the destroy-effect
 // pool. Blocks span z 0..20 from their origin (the manager places one every 25-36 units); every
-// placeholder sits on a lane of PlayerRig's geometry: x = -5, -2.5, 0, 2.5, 5 at y = 0.
+// placeholder sits on a lane of PlayerRig's geometry: x = -5, -3.54, 0, 3.54, 5 at y = 0.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -11,7 +11,7 @@ namespace Player
 {
     public static class Track
     {
-        public static readonly float[] Lanes = { -5f, -2.5f, 0f, 2.5f, 5f };
+        public static readonly float[] Lanes = { -PlayerRig.SlotX, -PlayerRig.SlotX * Mathf.Sqrt(0.5f), 0f, PlayerRig.SlotX * Mathf.Sqrt(0.5f), PlayerRig.SlotX };
 
         public static void RegisterResources()
         {
@@ -28,7 +28,7 @@ namespace Player
                     Line(b, other, 4f, 4);
                 });
                 // One 1x2 obstacle across two lanes (the last block's moves when activated).
-                float pair = lane < 4 ? (Lanes[lane] + Lanes[lane + 1]) / 2f : 1.25f;
+                float pair = lane < 4 ? (Lanes[lane] + Lanes[lane + 1]) / 2f : (Lanes[2] + Lanes[3]) / 2f;
                 Register("ObstacleMedium", "Medium" + lane, InteractiveBlockType.ObstacleMedium,
                     b => Place(b, lane < 4 ? PlaceHolderType.Pattern_1x2 : PlaceHolderType.Pattern_1x2_Dynamic, pair, 10f));
                 // A moving 1x2 obstacle, then a 1x1 in a lane it left free.
@@ -77,7 +77,7 @@ namespace Player
             interactive.gameProgression.Add(Set("Busy", 0.6f, 25, 20, 30, 25));
             interactive.gameProgression.Add(Set("Top", 0.9f, 20, 10, 35, 35));
             interactive.placeHolderData.Add(new PladeHolderData { type = PlaceHolderType.Coin, prefab = CoinPrefab() });
-            interactive.placeHolderData.Add(new PladeHolderData { type = PlaceHolderType.Pattern_1x1, prefab = ObstaclePrefab("Obstacle1x1", 2f, false) });
+            interactive.placeHolderData.Add(new PladeHolderData { type = PlaceHolderType.Pattern_1x1, prefab = ObstaclePrefab("Obstacle1x1", 1.5f, false) });
             interactive.placeHolderData.Add(new PladeHolderData { type = PlaceHolderType.Pattern_1x2, prefab = ObstaclePrefab("Obstacle1x2", 4.5f, false) });
             interactive.placeHolderData.Add(new PladeHolderData { type = PlaceHolderType.Pattern_1x2_Dynamic, prefab = ObstaclePrefab("Obstacle1x2Dynamic", 4.5f, true) });
 

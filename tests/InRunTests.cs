@@ -281,6 +281,9 @@ public class InRunTests
     public void ARocketInThePlayersLaneKillsAndItsWarningGoesOut()
     {
         Play();
+        Engine.Run(1f);
+        // B turns onto the diagonal lane (x 3.54) that the rocket at x 2.5 comes down.
+        Commands.Swipe("right");
         PlaceAhead(InteractiveBlockType.ObstacleHard, "Rockets1", 70f);
         Assert.True(RunUntil(() => Boot.Label(InGame + "RocketWarnings/Lane3") != null, 2f));
         Assert.True(RunUntil(() => Boot.Screen().Contains("panel: Empty"), 5f, revive: false));
@@ -308,12 +311,10 @@ public class InRunTests
             EnviroCar car = UnityEngine.Object.FindObjectsOfType<EnviroCar>().FirstOrDefault(c => c.transform.position.z > player.position.z + 20f);
             if (car != null && !carHit)
             {
-                Commands.Swipe(car.name == "CarRight" ? "right" : "left");
-                Engine.Run(0.3f);
-                // Hit (not left behind): it goes before the player passes it, and the run goes on.
+                // The characters start in the outer lanes, the cars' lanes. Hit (not left behind): it
+                // goes before the player passes it, and the run goes on.
                 carHit = RunUntil(() => !car.gameObject.activeSelf, 8f, revive: false) && player.position.z < car.transform.position.z
                     && Boot.Screen().Contains("panel: InGame");
-                Commands.Swipe(car.name == "CarRight" ? "left" : "right");
             }
             return town && village && carHit && fx.rainParticles.emission.enabled;
         }, 60f);

@@ -119,6 +119,12 @@ public class ProgressTests
         Boot.ToMainMenu();
         Boot.Tap("SesionStats", "OnLolipopCollected", "2");
         Engine.Run(0.5f);
+        Assert.Null(Boot.Label("UI/Panels/MainMenu/achievementsCounter/label"));
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonShop");
+        Engine.Run(1f);
+        Boot.Tap("UI_Panel_Shop", "OnButtonBack");
+        Engine.Run(1f);
+        Assert.Equal("!", Boot.Label("UI/Panels/MainMenu/achievementsCounter/label"));
         OpenAwards();
         Assert.Equal("!", Boot.Label("UI/Panels/Awards/achievementsCounter/label"));
         Boot.Tap("AwardsTabs", "ShowSubcategory", "achievements");
@@ -141,6 +147,10 @@ public class ProgressTests
         Assert.Equal("8", Boot.Label(Achievements + "Ach_CollectLolipops/body/reward/award"));
         Assert.Equal("*", Boot.Label(Achievements + "Ach_CollectLolipops/body/star1"));
         Assert.Null(Boot.Label(Achievements + "Ach_CollectLolipops/body/btnClaim/label"));
+        Boot.Tap("UI_Panel_Awards", "OnButtonBack");
+        Engine.Run(1f);
+        Assert.Contains("panel: MainMenu", Boot.Screen());
+        Assert.Null(Boot.Label("UI/Panels/MainMenu/achievementsCounter/label"));
         Boot.NoExceptions();
     }
 

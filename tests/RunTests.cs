@@ -45,7 +45,7 @@ public class RunTests
 
         Commands.Swipe("right");
         Engine.Run(0.3f);
-        Assert.Equal(0f, PlayerT.Find("Rotator").eulerAngles.y, 2);
+        Assert.Equal(0f, PlayerT.Find("RotatorMount/Rotator").eulerAngles.y, 2);
 
         Engine.Run(1f);
         float z = PlayerT.position.z;
@@ -54,36 +54,44 @@ public class RunTests
         Assert.InRange(int.Parse(InGame("scoreLabel")), ((int)z - 1) / 2, ((int)z - 1) / 2 + 1);
         Commands.Swipe("right");
         Engine.Run(1f);
-        Assert.Equal(15f, PlayerT.Find("Rotator").eulerAngles.y, 1);
+        Assert.Equal(45f, PlayerT.Find("RotatorMount/Rotator").eulerAngles.y, 1);
         Boot.NoExceptions();
     }
 
+    // The pair turns about its own middle, 45 degrees a swipe: side by side, diagonal, one behind the
+    // other, diagonal, side by side swapped; over the track's lanes at every index, where obstacles
+    // meet it.
     [Fact]
-    public void SwipesTurnThePairOneLaneEachWayWithTheLineHelper()
+    public void SwipesTurnThePairAboutItsMiddleWithTheLineHelper()
     {
         ToMenu();
+        Boot.Balance(0, 100, 0, 0);
         Play(1.5f);
-        Transform b = PlayerT.Find("Rotator/Slot0/B"), a = PlayerT.Find("Rotator/Slot1/A");
+        Transform b = PlayerT.Find("RotatorMount/Rotator/Slot0/B"), a = PlayerT.Find("RotatorMount/Rotator/Slot1/A");
         Animator lineHelper = GameScene.Fx.GetComponent<FxController>().lineHelper;
-        Assert.Equal(2.5f, b.position.x, 1);
-        Assert.Equal(-2.5f, a.position.x, 1);
-
-        Commands.Swipe("right");
-        Engine.Run(1f);
         Assert.Equal(5f, b.position.x, 1);
-        Assert.Equal(0.2f, a.position.x, 1);
-        Assert.Equal(2, lineHelper.GetInteger("position"));
-
-        Commands.Swipe("left");
-        Commands.Swipe("left");
-        Engine.Run(1f);
-        Assert.Equal(-0.2f, b.position.x, 1);
         Assert.Equal(-5f, a.position.x, 1);
 
         Commands.Swipe("right");
         Engine.Run(1f);
+        Assert.Equal(3.5f, b.position.x, 1);
+        Assert.Equal(-3.5f, a.position.x, 1);
+        Assert.Equal(2, lineHelper.GetInteger("position"));
+
+        Commands.Swipe("right");
+        Engine.Run(1f);
+        Assert.Equal(0f, b.position.x, 1);
+        Assert.Equal(0f, a.position.x, 1);
+        Assert.True(b.position.z < a.position.z);
+        Assert.Equal(3, lineHelper.GetInteger("position"));
+
+        Commands.Swipe("right");
+        Commands.Swipe("right");
+        Engine.Run(1f);
+        Assert.Equal(-5f, b.position.x, 1);
+        Assert.Equal(5f, a.position.x, 1);
         Assert.Equal(1, lineHelper.GetInteger("position"));
-        Assert.Equal(2.5f, b.position.x, 1);
+        Assert.True(Boot.RunUntil(() => Boot.Screen().Contains("popups: Revive")), "no death");
         Boot.NoExceptions();
     }
 
@@ -157,9 +165,9 @@ public class RunTests
         ToMenu(p => p.goods["item_double_coins"] = 1);
         Boot.Balance(100, 0, 0, 0);
         Play();
-        // A line of eight coins in a lane neither character runs in (x 0 or 5 or -5): the magnet
+        // A line of eight coins in a lane neither character runs in (x 0 or 3.54 or -3.54): the magnet
         // pulls every one of them in, each worth 2 x 2.
-        Func<InteractiveBlock, bool> offLane = b => Math.Abs(Math.Abs(b.GetComponentInChildren<InteractivePlaceHolder>().transform.localPosition.x) - 2.5f) > 1f;
+        Func<InteractiveBlock, bool> offLane = b => Math.Abs(b.GetComponentInChildren<InteractivePlaceHolder>().transform.localPosition.x) < 4f;
         Assert.True(Boot.RunUntil(() => Interactive.used.Any(offLane)));
         InteractiveBlock block = Interactive.used.First(offLane);
         Coin[] line = block.GetComponentsInChildren<Coin>();
@@ -171,7 +179,7 @@ public class RunTests
         Assert.All(line, c => Assert.False(c.gameObject.activeSelf));
         int coins = int.Parse(InGame("coinsLabel"));
         Assert.True(coins >= before + 32);
-        Assert.Equal(0, coins % 4);
+        Assert.Equal(0, (coins - before) % 4);
         Boot.NoExceptions();
     }
 
@@ -208,12 +216,16 @@ public class RunTests
         Assert.Contains("panel: InGame", Boot.Screen());
         Assert.Equal(1, GsServer.State.player.goods["_ENERGY_DRINK"]);
 
+        // The next obstacle in a character's lane (x 5 or -5) goes as the boosted player reaches it.
+        Obstacle next = null;
+        Assert.True(Boot.RunUntil(() => (next = Interactive.used.SelectMany(b => b.GetComponentsInChildren<Obstacle>())
+            .Where(o => Math.Abs(o.transform.position.x) > 4.9f && o.transform.position.z > PlayerT.position.z + 5f)
+            .OrderBy(o => o.transform.position.z).FirstOrDefault()) != null));
         Fasade.Instance.powerupManager.ActivatePowerup(PowerupType.SpeedBoost);
-        Obstacle[] met = Interactive.used.SelectMany(b => b.GetComponentsInChildren<Obstacle>()).ToArray();
-        Engine.Run(3f);
+        Assert.True(Boot.RunUntil(() => PlayerT.position.z > next.transform.position.z + 2f, 5f));
         Assert.Contains("panel: InGame", Boot.Screen());
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<PulledObject>(), p => !p.isReady);
-        Assert.Contains(met, o => !o.gameObject.activeSelf);
+        Assert.False(next.gameObject.activeSelf);
         Boot.NoExceptions();
     }
 
@@ -283,7 +295,7 @@ public class RunTests
         Fasade.Instance.sesionStats.OnMysteryBoxCollected();
         DieAndSeeRevive();
         Boot.Tap("RevivePopup", "OnBtnCancelRevive");
-        Engine.Run(3f);
+        Engine.Run(3.5f);
         Assert.Contains("popups: MysteryBox", Boot.Screen());
         Assert.DoesNotContain("ResultScreen", Boot.Screen());
         Boot.Tap("MysteryBoxPopup", "OnButtonOpenReward");
@@ -370,7 +382,7 @@ public class RunTests
         Commands.Swipe("right");
         Engine.Run(1f);
         Assert.Equal(z, PlayerT.position.z);
-        Assert.Equal(0f, PlayerT.Find("Rotator").eulerAngles.y, 2);
+        Assert.Equal(0f, PlayerT.Find("RotatorMount/Rotator").eulerAngles.y, 2);
         Assert.Equal("Collect coins in one game", Boot.Label("UI/Panels/Pause/panelBody/missionContainer/mission1/descriptionLabel"));
         Assert.Equal("B", Boot.Label("UI/Panels/Pause/panelBody/dailyWord/Letter(Clone)/label"));
 

@@ -65,14 +65,14 @@ public class StartTests
         Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
     }
 
+    // A name of spaces passes the popup's own check; the server refuses it.
     [Fact]
     public void AFailedRequestGivesItsErrorPopup()
     {
         Boot.Start();
         Engine.Run(6f);
-        GS.StandInOffline = true;
 
-        Player.Commands.Type("Tester");
+        Player.Commands.Execute("type   ");
         Boot.Tap("SetNamePopup", "OnClick");
         Engine.Run(1f);
 

@@ -43,9 +43,7 @@ public class SystemTests
         Boot.Tap("UI_Panel_Settings", "OnButtonHighQuality");
         Assert.Equal("Sound: on", Boot.Label("UI/Panels/Settings/soundBtn/label"));
         Assert.Equal(1080, Screen.width);
-        // The scene being unloaded by the reload: the menu's OnDestroy reaches for the Cooldown
-        // that went before it; nothing else failed.
-        Assert.All(Engine.Exceptions, e => Assert.Contains("UI_Panel_MainMenu.OnDestroy", e.StackTrace));
+        Boot.NoExceptions();
     }
 
     [Fact]
@@ -300,7 +298,10 @@ public class SystemTests
     {
         Boot.ToMainMenu();
         VideoPlayer video = Object.FindObjectOfType<VideoPlayer>();
-        Assert.Equal(new[] { "skyhopper_promo", "wordfarm_promo", "skyhopper_promo" }, Enumerable.Range(0, 3).Select(i =>
+        // The menu's first showing plays one already.
+        Assert.True(video.isPlaying);
+        Assert.Equal("skyhopper_promo", video.clip.name);
+        Assert.Equal(new[] { "wordfarm_promo", "skyhopper_promo" }, Enumerable.Range(0, 2).Select(i =>
         {
             Settings();
             Boot.Tap("UI_Panel_Settings", "OnButtonBack");
@@ -350,18 +351,26 @@ public class SystemTests
     }
 
     // J42: the long branch compares DateTime.Now with the pause time and needs 30 real minutes.
+    // Leaving during a run pauses it.
     [Fact]
-    public void AShortTripAwayKeepsTheGameAsItWas()
+    public void AShortTripAwayKeepsTheGameAsItWasAndPausesARun()
     {
-        Boot.ToMainMenu();
+        Boot.ToMainMenu(tutorialDone: true);
         GameData data = GameData.Instance;
-        Engine.ApplicationPause(true);
+        Player.Commands.Execute("leave");
         Engine.Run(2f);
-        Engine.ApplicationPause(false);
+        Player.Commands.Execute("return");
         Engine.Run(2f);
         Assert.Contains("panel: MainMenu", Boot.Screen());
         Assert.Same(data, GameData.Instance);
         Assert.True(data);
+
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
+        Engine.Run(2f);
+        Player.Commands.Execute("leave");
+        Player.Commands.Execute("return");
+        Engine.Run(1f);
+        Assert.Contains("panel: Pause", Boot.Screen());
     }
 
     // J43
@@ -374,8 +383,10 @@ public class SystemTests
         Assert.True(canvas.enabled);
         Click(10, 10);
         Assert.False(canvas.enabled);
+        Assert.Null(Boot.Label("UI/Panels/MainMenu/playLabel"));
         Click(10, 10);
         Assert.True(canvas.enabled);
+        Assert.Equal("Play", Boot.Label("UI/Panels/MainMenu/playLabel"));
 
         Click(Screen.width - 10, 10);
         Engine.Run(2f);
@@ -435,7 +446,7 @@ public class SystemTests
     }
 
     [Fact]
-    public void TheTownAmbienceComesBackAfterARevive()
+    public void TheTownAmbiencePlaysInARunAndComesBackAfterARevive()
     {
         Boot.ToMainMenu();
         AudioSource town = SoundManager.Instance.sfxAmbients.Single(a => a.type == Sfx_Ambient.Town).source;
@@ -443,6 +454,7 @@ public class SystemTests
         GamePlayManager game = Fasade.Instance.gamePlayManager;
         Boot.Tap("UI_Panel_MainMenu", "OnButtonPlay");
         Engine.Run(3f);
+        Assert.True(town.isPlaying);
 
         game.OnPlayerKilled(0);
         Engine.Run(2.5f);
