@@ -180,7 +180,7 @@ public class UI_Panel_InGame : MView<UIGamePlayPanel>
             _cachedSocialGoal = goal;
         }
 
-        UpdateSocialGoalLabel(_currentSocialGoal.score);
+        UpdateSocialGoalLabel(goal.score);
 
         if (socialGoalAnimator.isInitialized)
         {
@@ -190,7 +190,7 @@ public class UI_Panel_InGame : MView<UIGamePlayPanel>
     }
 
     void OnAvatarDownloaded(string id, Texture2D image) {
-        if (_currentSocialGoal.avatarID == id || id==null)
+        if (_cachedSocialGoal == null && _currentSocialGoal?.avatarID == id || id==null)
         {
             avatarImage.texture = image;
         }
@@ -198,8 +198,8 @@ public class UI_Panel_InGame : MView<UIGamePlayPanel>
         if (_cachedSocialGoal != null)
         {
             _currentSocialGoal = _cachedSocialGoal;
-            GameData.Instance.GetUserProfilePicture(_currentSocialGoal.avatarID, OnAvatarDownloaded);
             _cachedSocialGoal = null;
+            GameData.Instance.GetUserProfilePicture(_currentSocialGoal.avatarID, OnAvatarDownloaded);
         }
         else {
             _isDownloadingSocialGoalPicture = false;
