@@ -57,7 +57,7 @@ public class SubPanelHallOfFame : MonoBehaviour
         {
             index++;
 
-            if (index == 31)
+            if (index == 11)
             {
                 var go2 = Instantiate(seperator, container);
                 _currentEntries.Add(go2);

@@ -82,6 +82,11 @@ public class SubPanelTournament : MonoBehaviour
 
     void OnTournamentDataDownloaded(GetTournamentResponseData data)
     {
+        if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
+
         loadingIndicator.SetActive(false);
 
         if (data.succes)

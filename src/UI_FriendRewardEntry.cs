@@ -86,6 +86,10 @@ public class UI_FriendRewardEntry : MonoBehaviour
 
             _awardsPanel.RefreshFriendRewardCounter();
         }
+        else
+        {
+            return;
+        }
 
         progressBar.fillAmount = 0f;
         amountLabel.text = "0/" + 40;

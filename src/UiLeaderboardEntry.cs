@@ -29,6 +29,10 @@ public class UiLeaderboardEntry : MonoBehaviour
         {
             GameData.Instance.GetUserProfilePicture(entry.externalIds.FB, OnAvatarDownloaded);
         }
+        else
+        {
+            avatar.texture = GameData.Instance.defaultProfileAvatar;
+        }
 
         gameObject.SetActive(true);
     }
