@@ -80,11 +80,12 @@ public class MysteryBoxPopup : BasePopup
             }
             _currentWaitingScreen = PopupManager.Instance.CreateWaitingPopup();
 
-            Debug.LogError("TO DO - consume(0) - in case of not watching ad?");
-
             adMediation.ShowRewardBasedVideo(
                 onClosed: () =>
                 {
+                    // A video closed before its end pays the reward once; after the doubled
+                    // reward this consumes nothing.
+                    ConsumeReward(doubled: 0);
                     HidePopup(_onDone);
                 },
                 onVideoCompleted: () =>
@@ -113,6 +114,8 @@ public class MysteryBoxPopup : BasePopup
 
     private void ConsumeReward(int doubled)
     {
+        if (_rewardData == null)
+            return;
         if (doubled == 1)
             MissionManager.Instance.UpdateMission(MissionType.DoubleBoxReward, 1);
         if (_rewardData.price_code == "_TOKEN")
@@ -122,6 +125,7 @@ public class MysteryBoxPopup : BasePopup
             MissionManager.Instance.UpdateMission(MissionType.FindDiamondInMysteryBox, foundTokens);
         }
         GsController.ConsumeMysteryBoxReward(_rewardData, doubled);
+        _rewardData = null;
     }
 
     private void AllowToClosePopup()

@@ -399,6 +399,18 @@ public class ShopTests
         Assert.Equal(65, GsServer.State.player.tokens);
         Assert.Equal("65", Boot.Label("UI/TopBar/tokensLabel"));
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MysteryBoxPopup>());
+
+        // A video closed before its end: the ad sends the close without the reward.
+        PopupManager.Instance.CreatePopup(PribeNex.PopupType.MysteryBox, new MysteryBoxPopupPopupData(null));
+        Engine.Run(1f);
+        Boot.Tap("MysteryBoxPopup", "OnButtonOpenReward");
+        Engine.Run(1.2f);
+        Assert.Equal("Double it", Boot.Label(popup + "doubleRewardBtn"));
+        Boot.Tap("MysteryBoxPopup", "OnButtonDoubleReward");
+        typeof(PribeNex.AdMediation).GetField("_onRewardedVideoCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(PribeNex.AdMediation.Instance, null);
+        Engine.Run(1.5f);
+        Assert.Equal(70, GsServer.State.player.tokens);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<MysteryBoxPopup>());
         Boot.NoExceptions();
     }
 

@@ -96,6 +96,30 @@ public class SystemTests
         Boot.NoExceptions();
     }
 
+    // The menu's panels: a second button tapped while the first panel opens leaves only its panel;
+    // a hidden panel opens again; hiding a panel already hidden ends at once.
+    [Fact]
+    public void PanelsSwitchToTheLastButtonAndAHiddenPanelOpensAgain()
+    {
+        Boot.ToMainMenu();
+        Boot.Tap("UI_Panel_MainMenu", "OnButtonShop");
+        Settings();
+        Assert.Contains("panel: Settings", Boot.Screen());
+        Assert.DoesNotContain("UI/Panels/Shop/", Boot.Screen());
+
+        UI_GamePlayManager ui = Object.FindObjectOfType<UI_GamePlayManager>();
+        ui.HideCurrentPanel();
+        Engine.Run(1f);
+        ui.SwitchPanel(UIGamePlayPanel.Settings);
+        Engine.Run(1f);
+        Assert.Equal("Sound: on", Boot.Label("UI/Panels/Settings/soundBtn/label"));
+
+        UI_Panel_Shop shop = ui.GetPanel<UI_Panel_Shop>(UIGamePlayPanel.Shop);
+        shop.Hide();
+        Assert.False(shop.isInTransition);
+        Boot.NoExceptions();
+    }
+
     // J36
     [Fact]
     public void EscapeOnTheMenuAsksToQuitOnceTheTutorialIsDone()

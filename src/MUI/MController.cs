@@ -27,6 +27,7 @@ namespace MUI{
 			MBaseView view = GetPanel(panelToOpen) as MBaseView;
 			if(_currentView == view)
 				return;
+			StopCoroutine("SwitchPanelOverTime");
 			StartCoroutine("SwitchPanelOverTime", view);
 		}
 
@@ -52,9 +53,12 @@ namespace MUI{
 		}
 
 		public override MBaseView HideCurrentPanel(){
+			StopCoroutine("SwitchPanelOverTime");
 			if(_currentView != null){
 				_currentView.Hide();
-				return _currentView;
+				MBaseView hiddenView = _currentView;
+				_currentView = null;
+				return hiddenView;
 			}
 			return null;
 		}

@@ -65,6 +65,11 @@ namespace MUI{
 		}
 
 		public override void Hide(){
+			// An inactive object can start no coroutine, so it is hidden at once.
+			if(!gameObject.activeInHierarchy){
+				HideImmediately();
+				return;
+			}
 			isInTransition = true;
 			StartCoroutine("HideOverTime");
 		}

@@ -81,6 +81,7 @@ namespace PribeNex
             {
                 _currentVideoAdIndex = 0;
             }
+            PlayerPrefs.SetInt("_currentVideoAdIndex", _currentVideoAdIndex);
 
             return _videoAds[_currentVideoAdIndex];
         }

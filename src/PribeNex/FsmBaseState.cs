@@ -28,7 +28,7 @@ namespace PribeNex
         {
             // A transition is refused if its ID or its target matches an existing one, so a state
             // holds at most one transition to a given target.
-            if (_transitions.SingleOrDefault(o => o.ID == transition.ID || o.TatgetState == transition.TatgetState) != null)
+            if (_transitions.FirstOrDefault(o => o.ID == transition.ID || o.TatgetState == transition.TatgetState) != null)
             {
                 Debug.LogError(string.Format("Transition {0}, exists", transition.ID));
                 return;

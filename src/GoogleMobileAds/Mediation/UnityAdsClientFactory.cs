@@ -19,6 +19,8 @@ namespace GoogleMobileAds.Mediation
             return UnityAdsClient.Instance;
 #elif UNITY_IOS
             return ProxyUnityAdsClient.Instance;
+#else
+            return null;
 #endif
         }
     }
