@@ -90,7 +90,6 @@ public class Obstacle_Rocket : Obstacle
 
     public override void Destroy()
     {
-        base.Destroy();
         Fasade.Instance.fxController.CreateOnDestroyFx(onDestroyFxSlot.position);
         Deactivate();
     }

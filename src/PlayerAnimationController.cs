@@ -122,6 +122,9 @@ public class PlayerAnimationController : MonoBehaviour
             elapsedTime      += Time.deltaTime;
             yield return null;
         }
+
+        tA.localPosition = Vector3.zero;
+        tB.localPosition = Vector3.zero;
     }
 
     IEnumerator LerpRotationSpeed()

@@ -38,13 +38,13 @@ public class RocketWarningController : MonoBehaviour
 
     void OnStartRun()
     {
-        currentWarnings.ForEach(o => o = 0);
+        currentWarnings = currentWarnings.Select(o => 0).ToList();
         rocketIndicators.ForEach(o => o.SetActive(false));
     }
 
     void OnResetAndLoadMainScreen()
     {
-        currentWarnings.ForEach(o => o = 0);
+        currentWarnings = currentWarnings.Select(o => 0).ToList();
         SoundManager.Instance.PauseSingleFx(Sfx_Single.Warning);
         rocketIndicators.ForEach(o => o.SetActive(false));
     }

@@ -20,6 +20,7 @@ public class SoundManager : MSingleton<SoundManager> {
     public List<SfxAmbient> sfxAmbients = new List<SfxAmbient>();
     public SfxCoinSequence coinSequence;
     public int currentAmbientID = -1;
+    public int currentMainMusicID = -1;
 
     private SfxAmbient _currentAmbient;
     private SfxMainMusic _currentMainMusic;
@@ -122,7 +123,7 @@ public class SoundManager : MSingleton<SoundManager> {
                 }
                 _currentMainMusic.Stop();
             }
-            currentAmbientID = mainMusicClips.IndexOf(music);
+            currentMainMusicID = mainMusicClips.IndexOf(music);
             _currentMainMusic = music;
             _currentMainMusic.Play();
         }
