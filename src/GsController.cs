@@ -99,7 +99,7 @@ public class GsController : MSingleton<GsController>
 
 	public static void SetUsername(string newUserName, Action onNameChanged)
 	{
-		new ChangeUserDetailsRequest().SetNewPassword("1234").SetDisplayName(newUserName).Send(delegate(ChangeUserDetailsResponse response)
+		new ChangeUserDetailsRequest().SetDisplayName(newUserName).Send(delegate(ChangeUserDetailsResponse response)
 		{
 			if (response.HasErrors)
 			{
@@ -701,6 +701,7 @@ public class GsController : MSingleton<GsController>
 				int coins = response.ScriptData.GetInt("COINS") ?? 0;
 				MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(tokens, coins);
 			}
+			callback?.Invoke(!response.HasErrors);
 		});
 	}
 

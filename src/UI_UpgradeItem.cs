@@ -78,7 +78,7 @@ public class UI_UpgradeItem: MonoBehaviour
         
     }
 
-    void OnDestroy() {
+    void OnDisable() {
         GlobalMessenger.OnPlayerInventoryChanged -= OnPlayerInventoryChanged;
     }
 

@@ -18,7 +18,10 @@ public class ShopTests
     public void UpgradesBuyTheNextLevelUntilTheCoinsRunOut()
     {
         Boot.ToMainMenu();
-        OpenShop(null);
+        OpenShop("items");
+        Assert.DoesNotContain(GlobalMessenger.OnPlayerInventoryChanged.GetInvocationList(), d => d.Target is UI_UpgradeItem);
+        Boot.Tap("ViewSubCategoryController", "ShowSubcategory", "upgrades");
+        Assert.Equal(4, GlobalMessenger.OnPlayerInventoryChanged.GetInvocationList().Count(d => d.Target is UI_UpgradeItem));
         Assert.Equal("500", Boot.Label(Tabs + "upgradesContent/_MAGNET/buyButton/priceLabel"));
 
         for (int i = 0; i < 4; i++)

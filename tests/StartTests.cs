@@ -31,6 +31,7 @@ public class StartTests
         Boot.Tap("SetNamePopup", "OnClick");
         Engine.Run(5f);
         Assert.Equal("Tester", GsServer.State.player.displayName);
+        Assert.Null(GsServer.State.player.password);
         Assert.Contains("panel: MainMenu", Boot.Screen());
     }
 
