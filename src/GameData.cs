@@ -111,10 +111,10 @@ public class GameData : MSingleton<GameData> {
 
         List<MysteryBoxReward> possibleRewards = new List<MysteryBoxReward>();
 
-        if (randomNumber <= baseChange) {
+        if (randomNumber < baseChange) {
             possibleRewards = availableRewards.Where(o => o.groupTag == 0).ToList();
         }
-        else if (randomNumber <= midChange) {
+        else if (randomNumber < midChange) {
             possibleRewards = availableRewards.Where(o => o.groupTag == 1).ToList();
         }
         else {

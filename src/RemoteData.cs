@@ -168,4 +168,9 @@ public class RemoteData : MonoBehaviour
         MAX_VDO_REVIVES = RemoteSettings.GetInt("MAX_VDO_REVIVES", MAX_VDO_REVIVES_DEFAULT);
     }
 
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(OnRemoteSettingsUpdated);
+    }
+
 }

@@ -41,7 +41,7 @@ public class UI_ShopSingleUseItem : MonoBehaviour
     {
         if (_item.coinsPrice > GameData.Instance.currencies.Coins || _item.tokensPrice > GameData.Instance.currencies.Tokens)
         {
-            PopupManager.Instance.CreateTooltip(Language.Get("__NO_MONEY_COINS"));
+            PopupManager.Instance.CreateTooltip(Language.Get(_item.tokensPrice > GameData.Instance.currencies.Tokens ? "__NO_MONEY_GEM" : "__NO_MONEY_COINS"));
             return;
         }
 

@@ -67,6 +67,10 @@ public class WeeklyChallengeManager : MSingleton<WeeklyChallengeManager>
 
         if (o.current != null)
         {
+            if (this.weekID != o.current.weekID)
+            {
+                this._isInitialized = false;
+            }
             this.weekID = o.current.weekID;
 
             if (!this._isInitialized)
@@ -91,6 +95,10 @@ public class WeeklyChallengeManager : MSingleton<WeeklyChallengeManager>
         if (succes)
         {
             Debug.Log("New Weekly Challenge Downloaded");
+        }
+        else
+        {
+            this._isInitialized = false;
         }
     }
 
