@@ -63,7 +63,7 @@ public class UI_Panel_Zombies : MUI.MView<UIGamePlayPanel>
         CreateSkinPreview(0);
         CreateSkinPreview(1);
         SkinData currentSkin = _implementedSkins.SingleOrDefault(o => o.skinID == containers[currentSlot].skinID);
-        currentPreviewIndex = currentSkin != null ? _implementedSkins.IndexOf(currentSkin) : -80;
+        currentPreviewIndex = currentSkin != null ? _implementedSkins.IndexOf(currentSkin) : 0;
         previewCamera.localEulerAngles = slotLookEulers[currentSlot];
         _lockKeys = false;
         UpdateButtons();
