@@ -29,22 +29,16 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E01);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E01));
 			}
 			else
 			{
-				GameConfig gameConfig2 = JsonUtility.FromJson<GameConfig>(response.ScriptData.GetGSData("GameConfig").JSON);
-				if (ValidateGameConfig(gameConfig2))
+				GameConfig gameConfig = JsonUtility.FromJson<GameConfig>(response.ScriptData.GetGSData("GameConfig").JSON);
+				if (ValidateGameConfig(gameConfig))
 				{
 					if (string.IsNullOrEmpty(response.DisplayName))
 					{
-						Singleton instance2 = MSingleton<PopupManager>.Instance;
-						PribeNex.PopupType type2 = PribeNex.PopupType.SetName;
-						SetNamePopupData data2 = new SetNamePopupData(OnNameChosen);
-						(instance2 as PopupManager).CreatePopup(type2, data2);
+						MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.SetName, new SetNamePopupData(OnNameChosen));
 					}
 					else
 					{
@@ -61,10 +55,7 @@ public class GsController : MSingleton<GsController>
 		string facebookToken = GameData.facebookToken;
 		if (string.IsNullOrEmpty(facebookToken))
 		{
-			Singleton instance = MSingleton<PopupManager>.Instance;
-			PribeNex.PopupType type = PribeNex.PopupType.Error;
-			ErrorPopupData data = new ErrorPopupData(ErrorCode.E02);
-			(instance as PopupManager).CreatePopup(type, data);
+			MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E02));
 		}
 		else
 		{
@@ -73,15 +64,12 @@ public class GsController : MSingleton<GsController>
 				{
 					if (response.HasErrors)
 					{
-						Singleton instance2 = MSingleton<PopupManager>.Instance;
-						PribeNex.PopupType type2 = PribeNex.PopupType.Error;
-						ErrorPopupData data2 = new ErrorPopupData(ErrorCode.E03);
-						(instance2 as PopupManager).CreatePopup(type2, data2);
+						MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E03));
 					}
 					else
 					{
-						GameConfig gameConfig2 = JsonUtility.FromJson<GameConfig>(response.ScriptData.GetGSData("GameConfig").JSON);
-						if (ValidateGameConfig(gameConfig2))
+						GameConfig gameConfig = JsonUtility.FromJson<GameConfig>(response.ScriptData.GetGSData("GameConfig").JSON);
+						if (ValidateGameConfig(gameConfig))
 						{
 							if (response.DisplayName != GameData.facebookUserName)
 							{
@@ -103,10 +91,7 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E04);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E04));
 			}
 			else
 			{
@@ -124,10 +109,7 @@ public class GsController : MSingleton<GsController>
 	{
 		if (!onlineConfig.supportedVersions.Contains(Application.version))
 		{
-			Singleton instance = MSingleton<PopupManager>.Instance;
-			PribeNex.PopupType type = PribeNex.PopupType.Update;
-			UpdatePopupData data = new UpdatePopupData("https://play.google.com/store/apps/details?id=com.JalnoMex.Overspin");
-			(instance as PopupManager).CreatePopup(type, data);
+			MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Update, new UpdatePopupData("https://play.google.com/store/apps/details?id=com.JalnoMex.Overspin"));
 			return false;
 		}
 		MSingleton<GameData>.Instance.config = onlineConfig;
@@ -140,55 +122,50 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance9 = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E05);
-				(instance9 as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E05));
 			}
 			else
 			{
 				GameData instance = MSingleton<GameData>.Instance;
 				instance.isSocial = FB.IsLoggedIn;
 				instance.ResetAllData();
-				List<GSData> gSDataList = response.ScriptData.GetGSDataList("MysteryBoxData");
 				List<MysteryBoxReward> list = new List<MysteryBoxReward>();
-				foreach (GSData item in gSDataList)
+				foreach (GSData item in response.ScriptData.GetGSDataList("MysteryBoxData"))
 				{
 					MysteryBoxReward mysteryBoxReward = JsonUtility.FromJson<MysteryBoxReward>(item.JSON);
 					mysteryBoxReward.gsID = item.GetGSData("_id").GetString("$oid");
 					list.Add(mysteryBoxReward);
 				}
 				instance.availableRewards = list;
-				instance.hasClaimedVideoGemBonus = (response.ScriptData.GetBoolean("VIDEO_GEM") ?? false);
-				instance.hasClaimedFbLikeBonus = (response.ScriptData.GetBoolean("FB_LIKE") ?? false);
-				GSData gSData = response.ScriptData.GetGSData("DailyBonusData");
-				bool claimNextBonus = (gSData.GetInt("bonusToClaim") ?? 0) == 1;
-				int daysInRow = gSData.GetInt("daysInRow") ?? 1;
-				long? num = gSData.GetNumber("timeToGetNextBonus");
-				instance.UpdateDailyBonusData(daysInRow, claimNextBonus, TimeSpan.FromMilliseconds(num ?? 0));
-				string @string = response.ScriptData.GetString("AchievementData");
-				if (!string.IsNullOrEmpty(@string))
+				instance.hasClaimedVideoGemBonus = response.ScriptData.GetBoolean("VIDEO_GEM") ?? false;
+				instance.hasClaimedFbLikeBonus = response.ScriptData.GetBoolean("FB_LIKE") ?? false;
+				GSData dailyBonusData = response.ScriptData.GetGSData("DailyBonusData");
+				bool claimNextBonus = (dailyBonusData.GetInt("bonusToClaim") ?? 0) == 1;
+				int daysInRow = dailyBonusData.GetInt("daysInRow") ?? 1;
+				long? timeToNextBonus = dailyBonusData.GetNumber("timeToGetNextBonus");
+				instance.UpdateDailyBonusData(daysInRow, claimNextBonus, TimeSpan.FromMilliseconds(timeToNextBonus ?? 0));
+				string achievementData = response.ScriptData.GetString("AchievementData");
+				if (!string.IsNullOrEmpty(achievementData))
 				{
-					MSingleton<AchievementManager>.Instance.SetAchievementData(@string);
+					MSingleton<AchievementManager>.Instance.SetAchievementData(achievementData);
 				}
 				if (instance.isSocial)
 				{
 					GetFriendLeaderBoardData(null);
 					FetchGameFriendsFriends(OnFriendListDownloadedFirstTime);
 				}
-				MSingleton<DailyChallengeManager>.Instance.SetDailyMissionWord(gSData.GetString("dailyBonusWord"));
+				MSingleton<DailyChallengeManager>.Instance.SetDailyMissionWord(dailyBonusData.GetString("dailyBonusWord"));
 				instance.UpdateMissionMultiplayers(response.ScriptData.GetInt("missionMultiplayer") ?? 0);
-				int baseCurrency = (int)(response.Currency1 ?? 0);
-				int baseCurrency2 = (int)(response.Currency2 ?? 0);
-				instance.currencies.SetBaseCurrencies(baseCurrency, baseCurrency2);
+				int tokens = (int)(response.Currency1 ?? 0);
+				int coins = (int)(response.Currency2 ?? 0);
+				instance.currencies.SetBaseCurrencies(tokens, coins);
 				if (response.Currencies != null)
 				{
-					string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES.ToArray();
-					foreach (string text in aDDITIONAL_CURRENCIES)
+					foreach (string currency in ConstData.ADDITIONAL_CURRENCIES)
 					{
-						if (response.Currencies.ContainsKey(text))
+						if (response.Currencies.ContainsKey(currency))
 						{
-							instance.currencies.SetAdditionalCurrency(text, (int)(response.Currencies.GetNumber(text) ?? 0));
+							instance.currencies.SetAdditionalCurrency(currency, (int)(response.Currencies.GetNumber(currency) ?? 0));
 						}
 					}
 				}
@@ -197,25 +174,25 @@ public class GsController : MSingleton<GsController>
 					instance.playerInventory.SetItem(baseDatum.Key, Convert.ToInt32(baseDatum.Value));
 				}
 				GameData.gsUserID = response.UserId;
-				GSData gSData2 = response.ScriptData.GetGSData("TopScoreData");
+				GSData topScoreData = response.ScriptData.GetGSData("TopScoreData");
 				int score = 0;
-				if (gSData2.ContainsKey("_GLOBAL_LEADERBOARD"))
+				if (topScoreData.ContainsKey("_GLOBAL_LEADERBOARD"))
 				{
-					score = (int)(gSData2.GetGSData("_GLOBAL_LEADERBOARD").GetNumber("_SCORE") ?? 0);
+					score = (int)(topScoreData.GetGSData("_GLOBAL_LEADERBOARD").GetNumber("_SCORE") ?? 0);
 				}
 				MissionStatus newMissionStatus = JsonUtility.FromJson<MissionStatus>(response.ScriptData.GetGSData("missionStatus").JSON);
 				MSingleton<MissionManager>.Instance.SetCurrentMissionStatus(newMissionStatus);
 				instance.SetTotalScore(score);
 				GetListOfAvailableVirtualGoods();
-				GSData gSData3 = response.ScriptData.GetGSData("weeklyChallenge");
-				if (gSData3 == null)
+				GSData weeklyChallengeData = response.ScriptData.GetGSData("weeklyChallenge");
+				if (weeklyChallengeData == null)
 				{
 					MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(null);
 				}
 				else
 				{
-					WeeklyChallengeData data2 = JsonUtility.FromJson<WeeklyChallengeData>(gSData3.JSON);
-					MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(data2);
+					WeeklyChallengeData data = JsonUtility.FromJson<WeeklyChallengeData>(weeklyChallengeData.JSON);
+					MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(data);
 				}
 				GetTournamentData(null);
 			}
@@ -228,10 +205,7 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E06);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E06));
 			}
 			else
 			{
@@ -245,19 +219,17 @@ public class GsController : MSingleton<GsController>
 					shopInventoryItem.tokensPrice = Convert.ToInt32(virtualGood.Currency1Cost);
 					if (virtualGood.CurrencyCosts != null)
 					{
-						string[] aDDITIONAL_CURRENCIES = ConstData.ADDITIONAL_CURRENCIES.ToArray();
-						foreach (string text in aDDITIONAL_CURRENCIES)
+						foreach (string currency in ConstData.ADDITIONAL_CURRENCIES)
 						{
-							if (virtualGood.CurrencyCosts.ContainsKey(text))
+							if (virtualGood.CurrencyCosts.ContainsKey(currency))
 							{
-								shopInventoryItem.extraCurrencyShortCode = text;
-								shopInventoryItem.extraCurrencyPrice = (virtualGood.CurrencyCosts.GetInt(text) ?? 0);
+								shopInventoryItem.extraCurrencyShortCode = currency;
+								shopInventoryItem.extraCurrencyPrice = virtualGood.CurrencyCosts.GetInt(currency) ?? 0;
 								break;
 							}
 						}
 					}
-					GameData instance = MSingleton<GameData>.Instance;
-					instance.shopInventoy.AddItemToInventory(shopInventoryItem);
+					MSingleton<GameData>.Instance.shopInventoy.AddItemToInventory(shopInventoryItem);
 				}
 				if (MSingleton<SkinManager>.Instance != null)
 				{
@@ -324,14 +296,13 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				callback?.Invoke(obj: false);
+				callback?.Invoke(false);
 				Debug.LogError(response.JSONString);
 			}
 			else
 			{
-				List<GSData> gSDataList = response.ScriptData.GetGSDataList("listOfFriendsToReturn");
-				MSingleton<GameData>.Instance.friendManager.SetFriendsRunData(gSDataList);
-				callback?.Invoke(obj: true);
+				MSingleton<GameData>.Instance.friendManager.SetFriendsRunData(response.ScriptData.GetGSDataList("listOfFriendsToReturn"));
+				callback?.Invoke(true);
 			}
 		});
 	}
@@ -342,14 +313,14 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				callback?.Invoke(obj: false);
+				callback?.Invoke(false);
 			}
 			else
 			{
 				int baseTokens = response.ScriptData.GetInt("TOKENS") ?? 0;
 				int baseCoins = response.ScriptData.GetInt("COINS") ?? 0;
 				MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(baseTokens, baseCoins);
-				callback?.Invoke(obj: true);
+				callback?.Invoke(true);
 			}
 		});
 	}
@@ -361,10 +332,7 @@ public class GsController : MSingleton<GsController>
 			{
 				if (response.HasErrors)
 				{
-					Singleton instance = MSingleton<PopupManager>.Instance;
-					PribeNex.PopupType type = PribeNex.PopupType.Error;
-					ErrorPopupData data = new ErrorPopupData(ErrorCode.E07);
-					(instance as PopupManager).CreatePopup(type, data);
+					MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E07));
 				}
 			});
 	}
@@ -375,10 +343,7 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E08);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E08));
 			}
 			else
 			{
@@ -387,10 +352,10 @@ public class GsController : MSingleton<GsController>
 				MSingleton<GameData>.Instance.playerInventory.AddPurchasedItems(pruchaseItemResponse.boughtItems);
 				if (currencyType == 2)
 				{
-					int num = (int)(response.CurrencyConsumed ?? 0);
-					if (num > 0)
+					int coinsSpent = (int)(response.CurrencyConsumed ?? 0);
+					if (coinsSpent > 0)
 					{
-						MSingleton<MissionManager>.Instance.UpdateMission(MissionType.SpendCoins, num);
+						MSingleton<MissionManager>.Instance.UpdateMission(MissionType.SpendCoins, coinsSpent);
 					}
 				}
 				int baseCoins = response.ScriptData.GetInt("currentCoins") ?? 0;
@@ -408,10 +373,7 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E09);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E09));
 			}
 			else
 			{
@@ -436,9 +398,9 @@ public class GsController : MSingleton<GsController>
 				}
 				else
 				{
-					int num = (int)(response.ScriptData.GetNumber(shortCode) ?? 0);
-					MSingleton<GameData>.Instance.currencies.SetAdditionalCurrency(shortCode, num);
-					callback?.Invoke(shortCode, num);
+					int currencyAmount = (int)(response.ScriptData.GetNumber(shortCode) ?? 0);
+					MSingleton<GameData>.Instance.currencies.SetAdditionalCurrency(shortCode, currencyAmount);
+					callback?.Invoke(shortCode, currencyAmount);
 				}
 			});
 	}
@@ -451,13 +413,10 @@ public class GsController : MSingleton<GsController>
 			{
 				if (response.HasErrors)
 				{
-					Singleton instance = MSingleton<PopupManager>.Instance;
-					PribeNex.PopupType type = PribeNex.PopupType.Error;
-					ErrorPopupData data = new ErrorPopupData(ErrorCode.E10);
-					(instance as PopupManager).CreatePopup(type, data);
+					MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E10));
 					if (callback != null)
 					{
-						callback(obj: false);
+						callback(false);
 					}
 				}
 				else
@@ -471,7 +430,7 @@ public class GsController : MSingleton<GsController>
 					MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(baseTokens, baseCoins);
 					if (callback != null)
 					{
-						callback(obj: true);
+						callback(true);
 					}
 				}
 			});
@@ -485,10 +444,10 @@ public class GsController : MSingleton<GsController>
 			{
 				if (!response.HasErrors)
 				{
-					string @string = response.ScriptData.GetString("Achievement");
-					if (!string.IsNullOrEmpty(@string))
+					string achievementData = response.ScriptData.GetString("Achievement");
+					if (!string.IsNullOrEmpty(achievementData))
 					{
-						MSingleton<AchievementManager>.Instance.SetAchievementData(@string);
+						MSingleton<AchievementManager>.Instance.SetAchievementData(achievementData);
 					}
 				}
 			});
@@ -502,13 +461,10 @@ public class GsController : MSingleton<GsController>
 			{
 				if (response.HasErrors)
 				{
-					Singleton instance = MSingleton<PopupManager>.Instance;
-					PribeNex.PopupType type = PribeNex.PopupType.Error;
-					ErrorPopupData data = new ErrorPopupData(ErrorCode.E11);
-					(instance as PopupManager).CreatePopup(type, data);
+					MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E11));
 					if (callback != null)
 					{
-						callback(arg1: false, missionID);
+						callback(false, missionID);
 					}
 				}
 				else
@@ -523,7 +479,7 @@ public class GsController : MSingleton<GsController>
 					MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(baseTokens, baseCoins);
 					if (callback != null)
 					{
-						callback(arg1: true, missionID);
+						callback(true, missionID);
 					}
 				}
 			});
@@ -544,8 +500,7 @@ public class GsController : MSingleton<GsController>
 					List<LeaderboardEntry> list = new List<LeaderboardEntry>();
 					foreach (LeaderboardDataResponse._LeaderboardData datum in response.Data)
 					{
-						LeaderboardEntry item = JsonUtility.FromJson<LeaderboardEntry>(datum.JSONString);
-						list.Add(item);
+						list.Add(JsonUtility.FromJson<LeaderboardEntry>(datum.JSONString));
 					}
 					callback?.Invoke(list);
 					MSingleton<GameData>.Instance.SetSocialGoals(list);
@@ -567,29 +522,24 @@ public class GsController : MSingleton<GsController>
 					List<LeaderboardEntry> list = new List<LeaderboardEntry>();
 					foreach (AroundMeLeaderboardResponse._LeaderboardData first in response.First)
 					{
-						LeaderboardEntry item = JsonUtility.FromJson<LeaderboardEntry>(first.JSONString);
-						list.Add(item);
+						list.Add(JsonUtility.FromJson<LeaderboardEntry>(first.JSONString));
 					}
-					if (list.SingleOrDefault((LeaderboardEntry o) => o.userId == GameData.gsUserID) == null && response.Data.Any((AroundMeLeaderboardResponse._LeaderboardData o) => o.UserId == GameData.gsUserID))
+					if (list.SingleOrDefault(o => o.userId == GameData.gsUserID) == null && response.Data.Any(o => o.UserId == GameData.gsUserID))
 					{
-						AroundMeLeaderboardResponse._LeaderboardData aroundMeLeaderboardResponse_LeaderboardData = response.Data.SingleOrDefault((AroundMeLeaderboardResponse._LeaderboardData o) => o.UserId == GameData.gsUserID);
-						long? rank = aroundMeLeaderboardResponse_LeaderboardData.Rank;
-						long num = includeFirst + aroundMe;
-						if (rank.GetValueOrDefault() > num && rank.HasValue)
+						AroundMeLeaderboardResponse._LeaderboardData myData = response.Data.SingleOrDefault(o => o.UserId == GameData.gsUserID);
+						if (myData.Rank > includeFirst + aroundMe)
 						{
 							foreach (AroundMeLeaderboardResponse._LeaderboardData datum in response.Data)
 							{
-								LeaderboardEntry item2 = JsonUtility.FromJson<LeaderboardEntry>(datum.JSONString);
-								list.Add(item2);
+								list.Add(JsonUtility.FromJson<LeaderboardEntry>(datum.JSONString));
 							}
 						}
 						else
 						{
-							LeaderboardEntry item3 = JsonUtility.FromJson<LeaderboardEntry>(aroundMeLeaderboardResponse_LeaderboardData.JSONString);
-							list.Add(item3);
+							list.Add(JsonUtility.FromJson<LeaderboardEntry>(myData.JSONString));
 						}
 					}
-					list.RemoveAll((LeaderboardEntry o) => o._SCORE == 0);
+					list.RemoveAll(o => o._SCORE == 0);
 					callback(list);
 				}
 			});
@@ -597,20 +547,17 @@ public class GsController : MSingleton<GsController>
 
 	public static void OnSessionDone(int sesionCoins, long sesionScore, int sesionDistance, int sesionTime, int scoreMultiplier, Action callback = null)
 	{
-		string text = (!MSingleton<GameData>.Instance.isSocial) ? "FALSE" : "TRUE";
+		string isSocial = MSingleton<GameData>.Instance.isSocial ? "TRUE" : "FALSE";
 		new LogEventRequest().SetEventKey("_SESION_RESULT").SetEventAttribute("_Coins", sesionCoins).SetEventAttribute("_Score", sesionScore).SetEventAttribute("_Distance", sesionDistance)
 			.SetEventAttribute("_SesionTime", sesionTime)
-			.SetEventAttribute("_IsSocial", text)
+			.SetEventAttribute("_IsSocial", isSocial)
 			.SetEventAttribute("_ScoreMultiplier", scoreMultiplier)
 			.SetDurable(doDurable: true)
 			.Send(delegate(LogEventResponse response)
 			{
 				if (response.HasErrors)
 				{
-					Singleton instance = MSingleton<PopupManager>.Instance;
-					PribeNex.PopupType type = PribeNex.PopupType.Error;
-					ErrorPopupData data = new ErrorPopupData(ErrorCode.E12);
-					(instance as PopupManager).CreatePopup(type, data);
+					MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E12));
 				}
 				else
 				{
@@ -645,11 +592,11 @@ public class GsController : MSingleton<GsController>
 
 	private static void OnPurchasedIap(BuyVirtualGoodResponse response, Action<bool, string> callback)
 	{
-		bool arg = false;
-		string arg2 = "";
+		bool success = false;
+		string error = "";
 		if (!response.HasErrors)
 		{
-			arg = true;
+			success = true;
 			foreach (BuyVirtualGoodResponse._Boughtitem boughtItem in response.BoughtItems)
 			{
 				MSingleton<GameData>.Instance.playerInventory.AddPurchasedItem(new PlayerItem(boughtItem.ShortCode, (int)(boughtItem.Quantity ?? 0)));
@@ -661,9 +608,9 @@ public class GsController : MSingleton<GsController>
 		else
 		{
 			Debug.LogError("Purchase error: " + response.Errors.JSON);
-			arg2 = response.Errors.JSON;
+			error = response.Errors.JSON;
 		}
-		callback(arg, arg2);
+		callback(success, error);
 	}
 
 	public static void OnAchievementDone(int reward, Action onSuccess)
@@ -720,20 +667,20 @@ public class GsController : MSingleton<GsController>
 					int coins = response.ScriptData.GetInt("COINS") ?? 0;
 					MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(tokens, coins);
 					List<PlayerItem> list = new List<PlayerItem>();
-					int num = response.ScriptData.GetInt("ADDED_ENERGY") ?? 0;
-					if (num > 0)
+					int addedEnergy = response.ScriptData.GetInt("ADDED_ENERGY") ?? 0;
+					if (addedEnergy > 0)
 					{
-						list.Add(new PlayerItem("_ENERGY_DRINK", num));
+						list.Add(new PlayerItem("_ENERGY_DRINK", addedEnergy));
 					}
-					int num2 = response.ScriptData.GetInt("ADDED_START_BOOST") ?? 0;
-					if (num2 > 0)
+					int addedStartBoost = response.ScriptData.GetInt("ADDED_START_BOOST") ?? 0;
+					if (addedStartBoost > 0)
 					{
-						list.Add(new PlayerItem("_START_BOOST", num2));
+						list.Add(new PlayerItem("_START_BOOST", addedStartBoost));
 					}
-					int num3 = response.ScriptData.GetInt("ADDED_SCORE_BOOST") ?? 0;
-					if (num3 > 0)
+					int addedScoreBoost = response.ScriptData.GetInt("ADDED_SCORE_BOOST") ?? 0;
+					if (addedScoreBoost > 0)
 					{
-						list.Add(new PlayerItem("_SCORE_BOOST", num3));
+						list.Add(new PlayerItem("_SCORE_BOOST", addedScoreBoost));
 					}
 					if (list.Count > 0)
 					{
@@ -749,17 +696,14 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E13);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E13));
 			}
 			else
 			{
 				bool claimNextBonus = (response.ScriptData.GetInt("bonusToClaim") ?? 0) == 1;
 				int daysInRow = response.ScriptData.GetInt("daysInRow") ?? 1;
-				long? num = response.ScriptData.GetNumber("timeToGetNextBonus");
-				MSingleton<GameData>.Instance.UpdateDailyBonusData(daysInRow, claimNextBonus, TimeSpan.FromMilliseconds(num ?? 0));
+				long? timeToNextBonus = response.ScriptData.GetNumber("timeToGetNextBonus");
+				MSingleton<GameData>.Instance.UpdateDailyBonusData(daysInRow, claimNextBonus, TimeSpan.FromMilliseconds(timeToNextBonus ?? 0));
 				MSingleton<DailyChallengeManager>.Instance.SetDailyMissionWord(response.ScriptData.GetString("dailyBonusWord"));
 				callback?.Invoke();
 			}
@@ -779,19 +723,19 @@ public class GsController : MSingleton<GsController>
 			else
 			{
 				getTournamentResponseData.succes = true;
-				GSData GSGetTourData = response.ScriptData.GetGSData("currentTournament");
-				if (GSGetTourData != null)
+				GSData currentTournament = response.ScriptData.GetGSData("currentTournament");
+				if (currentTournament != null)
 				{
-					getTournamentResponseData.current = JsonUtility.FromJson<TournamentData>(GSGetTourData.JSON);
+					getTournamentResponseData.current = JsonUtility.FromJson<TournamentData>(currentTournament.JSON);
 				}
 				else
 				{
 					getTournamentResponseData.current = null;
 				}
-				GSData GSGetPrevTourData = response.ScriptData.GetGSData("lastTournament");
-				if (GSGetPrevTourData != null && GSGetPrevTourData.GetGSData("firstPlace") != null)
+				GSData lastTournament = response.ScriptData.GetGSData("lastTournament");
+				if (lastTournament != null && lastTournament.GetGSData("firstPlace") != null)
 				{
-					getTournamentResponseData.previous = JsonUtility.FromJson<TournamentData>(GSGetPrevTourData.JSON);
+					getTournamentResponseData.previous = JsonUtility.FromJson<TournamentData>(lastTournament.JSON);
 				}
 				else
 				{
@@ -844,10 +788,7 @@ public class GsController : MSingleton<GsController>
 		{
 			if (response.HasErrors)
 			{
-				Singleton instance = MSingleton<PopupManager>.Instance;
-				PribeNex.PopupType type = PribeNex.PopupType.Error;
-				ErrorPopupData data = new ErrorPopupData(ErrorCode.E14);
-				(instance as PopupManager).CreatePopup(type, data);
+				MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Error, new ErrorPopupData(ErrorCode.E14));
 			}
 			else
 			{
@@ -869,13 +810,13 @@ public class GsController : MSingleton<GsController>
 				if (response.HasErrors)
 				{
 					Debug.LogError(response.Errors.JSON);
-					callback(obj: false);
+					callback(false);
 				}
 				else
 				{
 					WeeklyChallengeData data = JsonUtility.FromJson<WeeklyChallengeData>(response.ScriptData.GetGSData("weeklyChallenge").JSON);
 					MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(data);
-					callback(obj: true);
+					callback(true);
 				}
 			});
 	}
@@ -898,17 +839,14 @@ public class GsController : MSingleton<GsController>
 			});
 	}
 
-	private void NewHighScoreMessageHandler(NewHighScoreMessage _message)
+	private void NewHighScoreMessageHandler(NewHighScoreMessage message)
 	{
-		int num = (int)(_message.RankDetails.GlobalFrom ?? (-1));
-		int num2 = (int)(_message.RankDetails.GlobalTo ?? (-1));
-		if (num != -1 && num2 != -1 && num2 < num)
+		int rankFrom = (int)(message.RankDetails.GlobalFrom ?? -1);
+		int rankTo = (int)(message.RankDetails.GlobalTo ?? -1);
+		if (rankFrom != -1 && rankTo != -1 && rankTo < rankFrom)
 		{
-			int overPassedPlayers = num - num2;
-			Singleton instance = MSingleton<PopupManager>.Instance;
-			PribeNex.PopupType type = PribeNex.PopupType.Msg_NewHighscore;
-			MessagePopup_NewHighscoreData data = new MessagePopup_NewHighscoreData(num2, overPassedPlayers);
-			(instance as PopupManager).CreatePopup(type, data);
+			int overPassedPlayers = rankFrom - rankTo;
+			MSingleton<PopupManager>.Instance.CreatePopup(PribeNex.PopupType.Msg_NewHighscore, new MessagePopup_NewHighscoreData(rankTo, overPassedPlayers));
 		}
 	}
 

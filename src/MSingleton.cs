@@ -6,12 +6,7 @@
  */
 using UnityEngine;
 
-// Non-generic base of every MSingleton, so a singleton can be held without naming its type.
-public abstract class Singleton : MonoBehaviour
-{
-}
-
-public abstract class MSingleton<T> : Singleton where T : MonoBehaviour
+public abstract class MSingleton<T> : MonoBehaviour where T : MonoBehaviour
 {
     private static T _instance;
 
