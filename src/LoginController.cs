@@ -31,7 +31,7 @@ public class LoginController : MSingleton<LoginController>
 
     IEnumerator InitializeBackendCorutine()
     {
-        int connectionTimeOut = 10;
+        int connectionTimeOut = ConstData.GS_INIT_TIMEOUT;
 
         while (!GsController.IsAvailable)
         {

@@ -74,7 +74,7 @@ public class MissionManager : MSingleton<MissionManager>
 	public int GetSkipMissionPrice()
 	{
 		var priceFactor = GameData.Instance.MissionMultiplayer.Value;
-		return 4500 + (priceFactor * 500);
+		return ConstData.MISSION_SKIP_BASE_COST + (priceFactor * ConstData.MISSION_SKIP_COST_PER_MISSION);
 	}
 
 	public void SkipMission(int missionID)

@@ -143,7 +143,7 @@ public class RemoteData : MonoBehaviour
         CHANGE_WEATHER_TIME = CHANGE_WEATHER_TIME_DEFAULT;
         MAX_VDO_REVIVES = MAX_VDO_REVIVES_DEFAULT;
 
-        RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(OnRemoteSettingsUpdated);
+        RemoteSettings.Updated += OnRemoteSettingsUpdated;
         OnRemoteSettingsUpdated();
     }
 
@@ -170,7 +170,7 @@ public class RemoteData : MonoBehaviour
 
     private void OnDestroy()
     {
-        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(OnRemoteSettingsUpdated);
+        RemoteSettings.Updated -= OnRemoteSettingsUpdated;
     }
 
 }
