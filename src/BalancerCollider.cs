@@ -10,7 +10,7 @@ public class BalancerCollider : MonoBehaviour
             switch (enterTarget.Type)
             {
                 case InteractiveObjectType.Obstacle:
-                    (enterTarget as Obstacle).Destroy();
+                    enterTarget.Destroy();
                     break;
                 case InteractiveObjectType.Coin:
                     enterTarget.Consume();

@@ -79,7 +79,7 @@ public class Obstacle_Rocket : Obstacle
         missle.position = Vector3.MoveTowards(missle.position, missle.position + Vector3.back, Speed * Time.deltaTime);
         if (missle.localPosition.z > 0)
         {
-            var xPosPercentage = missle.localPosition.z * 1f / _localBasePosition.z;
+            var xPosPercentage = missle.localPosition.z / _localBasePosition.z;
             var heightVal      = curve.Evaluate(1 - xPosPercentage);
 
             missleLocalObject.transform.localPosition = new Vector3(0, heightVal, 0);

@@ -118,12 +118,11 @@ public class PlayerController : MonoBehaviour
         switch (o.Type)
         {
             case InteractiveObjectType.Obstacle:
-                Obstacle obstacle = o as Obstacle;
                 if (_isImmortal)
                 {
                     SoundManager.Instance.PlaySingleSfx(Sfx_Single.Explosion);
                     PribeNex.HapticManager.Impact(ImpactFeedback.Medium);
-                    obstacle.Destroy();
+                    o.Destroy();
                 } 
                 else if (ShieldController.Instance.isActivated)
                 {

@@ -84,7 +84,7 @@ public class ProgressionManager : MonoBehaviour, IProgressionObject
 			_progressionTimer += 1;
 		}
 
-		var precent = (float)_progressionTimer / (float)topSesionTime;
+		var precent = (float)_progressionTimer / topSesionTime;
 		UpdateComponents(precent);
 	}
 

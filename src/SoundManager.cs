@@ -50,7 +50,7 @@ public class SoundManager : MSingleton<SoundManager> {
     public static bool IsMuted()
     {
         // Exact comparison with 0 works because OnOffSounds only ever saves 0 or 1.
-        return PlayerPrefs.GetFloat("audioVolume", 1f) == 0 ? true : false;
+        return PlayerPrefs.GetFloat("audioVolume", 1f) == 0;
     }
     public static void MuteTemporary()
     {

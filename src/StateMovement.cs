@@ -10,7 +10,7 @@ public sealed class StateMovement : PlayerFsmState, IProgressionObject
     private float _currentPlayerSpeed = 12;
     private LeanFinger _swipingFinger;
     public InputLock currentLock = InputLock.LockAll;
-    private int currentRotationIndex = (int)_initlaIndex;
+    private int currentRotationIndex = _initlaIndex;
     public float[] rotationAngles;
     
     private const int _initlaIndex = 7;
