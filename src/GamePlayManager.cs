@@ -138,12 +138,12 @@ public class GamePlayManager : MonoBehaviour
             _showConnectToFbPopup = false;
         }
 
-        int neverShowRateUs = PlayerPrefs.GetInt("rateUsCounter", 0);
+        int rateUsCounter = PlayerPrefs.GetInt("rateUsCounter", 0);
 
-        if (neverShowRateUs != -1)
+        if (rateUsCounter != -1)
         {
-            ++neverShowRateUs;
-            PlayerPrefs.SetInt("rateUsCounter", neverShowRateUs);
+            ++rateUsCounter;
+            PlayerPrefs.SetInt("rateUsCounter", rateUsCounter);
         }
 
 
@@ -156,7 +156,7 @@ public class GamePlayManager : MonoBehaviour
                     Debug.LogError("TO DO SHOW AD!");
                     MSingleton<PribeNex.AdMediation>.Instance.ShowInterstitial(() => { });
                 }
-                else if (neverShowRateUs != -1 && neverShowRateUs > RemoteData.RATE_US_POPUP_RUN_COUNT)
+                else if (rateUsCounter != -1 && rateUsCounter > RemoteData.RATE_US_POPUP_RUN_COUNT)
                 {
                     if (Application.platform == RuntimePlatform.Android)
                     {

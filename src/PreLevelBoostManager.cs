@@ -41,14 +41,14 @@ public class PreLevelBoostManager : MonoBehaviour
     {
         SetVisible(true);
 
-        int count = MSingleton<GameData>.Instance.playerInventory.GetItemAmount("_START_BOOST");
-        startBoostBtn.SetActive(count > 0);
-        startBoostLabel.text = count.ToString();
+        int startBoostCount = MSingleton<GameData>.Instance.playerInventory.GetItemAmount("_START_BOOST");
+        startBoostBtn.SetActive(startBoostCount > 0);
+        startBoostLabel.text = startBoostCount.ToString();
         if (fromNewGame)
         {
-            int count2 = MSingleton<GameData>.Instance.playerInventory.GetItemAmount("_SCORE_BOOST");
-            scoreBoostBtn.SetActive(count2 > 0);
-            scoreBoostLabel.text = count2.ToString();
+            int scoreBoostCount = MSingleton<GameData>.Instance.playerInventory.GetItemAmount("_SCORE_BOOST");
+            scoreBoostBtn.SetActive(scoreBoostCount > 0);
+            scoreBoostLabel.text = scoreBoostCount.ToString();
         }
         else
         {

@@ -98,8 +98,8 @@ public class ProgressionManager : MonoBehaviour, IProgressionObject
 
 	public void ApplyProgression(float currentProgression)
 	{
-		var current = coinLerpSpeedRange.y - coinLerpSpeedRange.x;
-		Coin._currentLerpSpeed = coinLerpSpeedRange.x + (currentProgression * current);
+		var speedRange = coinLerpSpeedRange.y - coinLerpSpeedRange.x;
+		Coin._currentLerpSpeed = coinLerpSpeedRange.x + (currentProgression * speedRange);
 	}
 
 	private void SetGameTimer(bool active)

@@ -30,13 +30,13 @@ public class SesionStats : MonoBehaviour {
     private int collectedUniqueItems;
     private bool hasScoreBoost;
     private bool _dailyMissionReward;
-    private SocialGoalController _socialocialGoalController;
+    private SocialGoalController _socialGoalController;
     private UI_Panel_InGame _inGamePanel;
     
     private void Awake()
     {
         _currentScoreMultipler.Reset(1);
-        _socialocialGoalController = GetComponent<SocialGoalController>();
+        _socialGoalController = GetComponent<SocialGoalController>();
         GlobalMessenger.OnRevive += OnRevive;
         GlobalMessenger.OnStartRun += OnStartRun;
         GlobalMessenger.OnResetAndLoadMainScreen += OnResetAndLoadMainScreen;
@@ -93,7 +93,7 @@ public class SesionStats : MonoBehaviour {
         long finalScore = score * _currentScoreMultipler.Value;
         _currentScore += finalScore;
         MissionManager.Instance.UpdateMission(MissionType.ScorePoints, (int)finalScore);
-        _socialocialGoalController.PushScore(_currentScore);
+        _socialGoalController.PushScore(_currentScore);
         _inGamePanel.UpdateScoreLabel(_currentScore);
     }
 
@@ -231,8 +231,8 @@ public class SesionStats : MonoBehaviour {
             return;
         }
 
-        char _collectedLetter = _lettersToCollect[0];
-        _lettersCollected.Add(_collectedLetter);
+        char collectedLetter = _lettersToCollect[0];
+        _lettersCollected.Add(collectedLetter);
         _lettersToCollect.RemoveAt(0);
 
         if (_lettersToCollect.Count == 0)
@@ -290,7 +290,7 @@ public class SesionStats : MonoBehaviour {
     {
         if (TutorialManager.IS_IN_TUTORIAL == false)
         {
-            _socialocialGoalController.Initialize();
+            _socialGoalController.Initialize();
             InitializeDailyWordMission();
         }
     }
@@ -299,7 +299,7 @@ public class SesionStats : MonoBehaviour {
     {
         hasScoreBoost = false;
         _collectedMysteryBoxes.Reset(0);
-        _socialocialGoalController.StopAndHide();
+        _socialGoalController.StopAndHide();
     }
     
     private void OnStartRun()
@@ -312,7 +312,7 @@ public class SesionStats : MonoBehaviour {
 
         if (TutorialManager.IS_IN_TUTORIAL == false)
         {
-            _socialocialGoalController.Initialize();
+            _socialGoalController.Initialize();
             InitializeDailyWordMission();
         }
         _scoreMultiplerInGame.Reset(1);
