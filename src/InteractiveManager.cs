@@ -45,7 +45,7 @@ public class InteractiveManager : MonoBehaviour, IProgressionObject
     /// The rocket speed comes from this range the same way: a progression of 0.5 gives 21 + 0.5 *
     /// 16 = 29.
     /// </summary>
-    private Vector2 carSpeedRange = new Vector2(21f, 37f);
+    private Vector2 rocketSpeedRange = new Vector2(21f, 37f);
 
     private int _currentProgressionLvl;
 
@@ -285,13 +285,13 @@ public class InteractiveManager : MonoBehaviour, IProgressionObject
         uniqueItemCooldown = false;
     }
     
-    public void PutBack(InteractiveBlock prefab)
+    public void PutBack(InteractiveBlock block)
     {
-        used.Remove(prefab);
+        used.Remove(block);
         // The block goes back to the pool that matches its own type field, so that field must
         // match the folder it was loaded from.
-        collections.SingleOrDefault(o => o.type == prefab.type).available.Add(prefab);
-        prefab.DeactivateBlock();
+        collections.SingleOrDefault(o => o.type == block.type).available.Add(block);
+        block.DeactivateBlock();
     }
 
     public GameObject GetPrefab(PlaceHolderType placeholderType)
@@ -327,8 +327,8 @@ public class InteractiveManager : MonoBehaviour, IProgressionObject
         // spawnPoint have already been moved by the old one.
         currentInterval = intervalRange.x + currentProgression * difrence;
 
-        difrence = carSpeedRange.y - carSpeedRange.x;
-        Obstacle_Rocket.Speed = carSpeedRange.x + currentProgression * difrence;
+        difrence = rocketSpeedRange.y - rocketSpeedRange.x;
+        Obstacle_Rocket.Speed = rocketSpeedRange.x + currentProgression * difrence;
     }
 
     private void OnStartRun()

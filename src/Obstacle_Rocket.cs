@@ -15,14 +15,14 @@ public class Obstacle_Rocket : Obstacle
 
     private Vector3 _localBasePosition = new Vector3(0, 0, 100);
 
-    private int? worldIndex;
+    private int? laneIndex;
 
     public override InteractiveObjectType Type { get => InteractiveObjectType.Obstacle; protected
         set {} }
 
     private void Awake()
     {
-        worldIndex = _positionIndexer.IndexOf(transform.parent.localPosition.x);
+        laneIndex = _positionIndexer.IndexOf(transform.parent.localPosition.x);
     }
 
     public override void Activate()
@@ -58,9 +58,9 @@ public class Obstacle_Rocket : Obstacle
         GlobalMessenger.OnPowerupActivated -= OnPowerupActivated;
         GlobalMessenger.OnPlayerKilled -= OnPlayerKilled;
 
-        if (worldIndex != null && _isActivated)
+        if (laneIndex != null && _isActivated)
         {
-            GlobalMessenger.OnRocketDeactivated.Invoke(worldIndex.Value);
+            GlobalMessenger.OnRocketDeactivated.Invoke(laneIndex.Value);
         }
 
         _isActivated = false;
@@ -79,8 +79,8 @@ public class Obstacle_Rocket : Obstacle
         missle.position = Vector3.MoveTowards(missle.position, missle.position + Vector3.back, Speed * Time.deltaTime);
         if (missle.localPosition.z > 0)
         {
-            var xPosPercentage = missle.localPosition.z / _localBasePosition.z;
-            var heightVal      = curve.Evaluate(1 - xPosPercentage);
+            var zPosPercentage = missle.localPosition.z / _localBasePosition.z;
+            var heightVal      = curve.Evaluate(1 - zPosPercentage);
 
             missleLocalObject.transform.localPosition = new Vector3(0, heightVal, 0);
         }
@@ -98,8 +98,8 @@ public class Obstacle_Rocket : Obstacle
     {
         if (other.tag == "Activator")
         {
-            if (worldIndex != null)
-                GlobalMessenger.OnRocketActivated.Invoke(worldIndex.Value);
+            if (laneIndex != null)
+                GlobalMessenger.OnRocketActivated.Invoke(laneIndex.Value);
 
             missle.gameObject.SetActive(true);
             _isActivated = true;
