@@ -10,11 +10,11 @@ public class TutorialTrigger : BaseInteractiveObject {
     }
 
     public override void Activate() {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public override void Deactivate() {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     public override void Consume() {
