@@ -60,7 +60,7 @@ public class CollectableItem : BaseInteractiveObject
             typeToSpawn = dailyWordAvailable[Random.Range(0, dailyWordAvailable.Count)];
         }
         // roll for new mystery box
-        else if (MSingleton<Fasade>.Instance.sesionStats.CollectedMysteryBoxesCount() < 1)
+        else if (MSingleton<Fasade>.Instance.sesionStats.CollectedMysteryBoxesCount() < ConstData.MB_MAX_PER_SESSION)
         {
             typeToSpawn = mysteryBoxAvailable[Random.Range(0, mysteryBoxAvailable.Count)];
         }

@@ -19,7 +19,7 @@ public class MinimalizeTrigger : MonoBehaviour
             {
                 _isPaused = false;
 
-                if ((DateTime.Now - _pauseTime).TotalMinutes > 30)
+                if ((DateTime.Now - _pauseTime).TotalMinutes > ConstData.MINIMALIZE_TRIGGER_RESTART_TIME)
                 {
                     MSingleton<Fasade>.Instance.gamePlayManager.ReloadGame();
                 }

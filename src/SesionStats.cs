@@ -57,7 +57,7 @@ public class SesionStats : MonoBehaviour {
         if (Distance >= _nextDistanceCheck)
         {
             _nextDistanceCheck += 2;
-            AddScore(1);
+            AddScore(ConstData.SCORE_DISTANCE);
             LevelUpManager.Instance.PushDistance(1);
         }
     }
@@ -318,7 +318,7 @@ public class SesionStats : MonoBehaviour {
         _scoreMultiplerInGame.Reset(1);
         _currentScoreMultipler.Reset(1);
         _currentCoinMultipler.Reset(1);
-        _reviveCost.Reset(1);
+        _reviveCost.Reset(ConstData.INITIAL_REVIVE_COST);
         _revivesByVdoAdInSession = 0;
         _nextDistanceCheck = 0;
         Distance = 0;
