@@ -59,8 +59,7 @@ public class SubPanelHallOfFame : MonoBehaviour
 
             if (index == 11)
             {
-                var go2 = Instantiate(seperator, container);
-                _currentEntries.Add(go2);
+                _currentEntries.Add(Instantiate(seperator, container));
             }
 
             var go = Instantiate(entryPrefab, container);

@@ -21,7 +21,7 @@ public class TournamentResultEntry : MonoBehaviour
 
         // we load the fb profile picture
         if (entry.externalIds != null && !String.IsNullOrEmpty(entry.externalIds.FB))
-            GameData.Instance.GetUserProfilePicture(entry.externalIds.FB, (string s, Texture2D texture) =>
+            GameData.Instance.GetUserProfilePicture(entry.externalIds.FB, (s, texture) =>
             {
                 this.playerAvatar.texture = texture;
             });

@@ -24,7 +24,7 @@ namespace MUI{
 		}
 
 		public virtual void SwitchPanel(T panelToOpen){
-			MBaseView view = GetPanel(panelToOpen) as MBaseView;
+			MBaseView view = GetPanel(panelToOpen);
 			if(_currentView == view)
 				return;
 			StopCoroutine("SwitchPanelOverTime");
