@@ -13,7 +13,7 @@ public class QualityManager : MSingleton<QualityManager>
 	public override void Awake()
 	{
 		base.Awake();
-		Application.targetFrameRate = 60;
+		Application.targetFrameRate = ConstData.TARGET_FRAMERATE;
 
 		if (!IS_INITIALIZED)
 		{
@@ -29,7 +29,7 @@ public class QualityManager : MSingleton<QualityManager>
 		}
 		else
 		{
-			PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, 0);
+			PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, (int)QualityProfile.High);
 		}
 
 		StartCoroutine("SetQualityDelayed", profileId);
@@ -50,7 +50,7 @@ public class QualityManager : MSingleton<QualityManager>
 			case QualityProfile.High:
 				{
 					Screen.SetResolution(_nativeScreenWidth, _nativeScreenHeight, true);
-					PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, 0);
+					PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, (int)QualityProfile.High);
 					QualitySettings.SetQualityLevel(1);
 					break;
 				}
@@ -58,7 +58,7 @@ public class QualityManager : MSingleton<QualityManager>
 			case QualityProfile.Low:
 				{
 					Screen.SetResolution(_nativeScreenWidth - (_nativeScreenWidth / 3), _nativeScreenHeight - (_nativeScreenHeight / 3), true);
-					PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, 1);
+					PlayerPrefs.SetInt(QUALITY_PROFILE_PREFS_KEY, (int)QualityProfile.Low);
 					QualitySettings.SetQualityLevel(0);
 					break;
 				}

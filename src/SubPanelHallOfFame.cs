@@ -79,9 +79,9 @@ public class SubPanelHallOfFame : MonoBehaviour
 
         var elapsedTime = 0f;
 
-        while (elapsedTime < 0.15f)
+        while (elapsedTime < ConstData.LEADERBOARD_ALPHA_ANIMATION_TIME)
         {
-            canvas.alpha = Mathf.Lerp(0f, 1.0f, elapsedTime / 0.15f);
+            canvas.alpha = Mathf.Lerp(0f, 1.0f, elapsedTime / ConstData.LEADERBOARD_ALPHA_ANIMATION_TIME);
             elapsedTime += Time.deltaTime;
             yield return null;
         }

@@ -24,21 +24,21 @@ public class UI_FriendRewardEntry : MonoBehaviour
         userName.text = friend.name;
 
         //Reward conditions
-        if (friend.runsSinceLastClaim >= 40)
+        if (friend.runsSinceLastClaim >= ConstData.FRIEND_REWARD_RUNS)
         {
             readyToClaim.SetActive(true);
             isReadyToClaim = true;
         }
         else if (friend.runsSinceLastClaim >= 0)
         {
-            amountLabel.text = friend.runsSinceLastClaim + "/" + 40;
-            progressBar.fillAmount = friend.runsSinceLastClaim / 40f;
+            amountLabel.text = friend.runsSinceLastClaim + "/" + ConstData.FRIEND_REWARD_RUNS;
+            progressBar.fillAmount = friend.runsSinceLastClaim / (float)ConstData.FRIEND_REWARD_RUNS;
             inProgress.SetActive(true);
         }
         else
         {
             progressBar.fillAmount = 0f;
-            amountLabel.text = "0/" + 40;
+            amountLabel.text = "0/" + ConstData.FRIEND_REWARD_RUNS;
             inProgress.SetActive(true);
         }
 
@@ -92,7 +92,7 @@ public class UI_FriendRewardEntry : MonoBehaviour
         }
 
         progressBar.fillAmount = 0f;
-        amountLabel.text = "0/" + 40;
+        amountLabel.text = "0/" + ConstData.FRIEND_REWARD_RUNS;
         inProgress.SetActive(true);
         readyToClaim.SetActive(false);
     }
