@@ -267,7 +267,7 @@ namespace PribeNex
 
 
             int totalSessions = PlayerPrefs.GetInt("admob_totalSessions", 0);
-            if (totalSessions < 3)
+            if (totalSessions < Config.ADMOB_FREE_RUNS)
             {
                 totalSessions++;
                 PlayerPrefs.SetInt("admob_totalSessions", totalSessions);
@@ -275,7 +275,7 @@ namespace PribeNex
             }
 
             int localSessions = PlayerPrefs.GetInt("admob_localSesions", 0);
-            if (localSessions < 1)
+            if (localSessions < Config.ADMOB_AD_INTERVAL)
             {
                 localSessions++;
                 PlayerPrefs.SetInt("admob_localSesions", localSessions);
